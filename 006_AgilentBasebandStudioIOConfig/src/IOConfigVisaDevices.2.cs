@@ -1,0 +1,211 @@
+/*
+ * Builds the four device lists that the base IOConfigVisaDevices exposes, either from real
+ * discovery results or from simulated instrument settings. The non-simulated variant wraps each
+ * entry of an IOConfigVisaSources list in a matching peer, upgradeable, incompatible or
+ * unclarified object. The simulated variant asks the app config about four fixed instruments. Both
+ * keep the object they were built from, rebuild all four lists each time a member is clarified and
+ * only then raise the event, so handlers see the latest classification. The rebuilt lists go to
+ * the base class through Reset in a fixed order.
+ */
+using System;
+using System.Collections;
+
+using Agilent.BasebandStudio.N5101A;
+using Agilent.BasebandStudio.Resources;
+using Agilent.BasebandStudio.Visa;
+
+namespace Agilent.BasebandStudio.IOConfig
+{
+    /// <summary>
+    /// Summary description for IOConfigVisaDevices.
+    /// </summary>
+    internal class IOConfigVisaDevices_NonSimulation : IOConfigVisaDevices
+    {
+        /// <summary>
+        /// All sources in all lists.
+        /// </summary>
+        private IOConfigVisaSources _VisaSources = null;
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="visaSources"></param>
+        public IOConfigVisaDevices_NonSimulation(IOConfigVisaSources visaSources)
+        {
+            // Kept so the lists can be rebuilt from the same source collections, with their
+            // updates, whenever a member is clarified.
+            _VisaSources = visaSources;
+            Mount(visaSources);
+        }
+		
+		/// <summary>
+        /// Remounts the device lists and raises the MemberClarified event.
+        /// </summary>
+        /// <param name="args">
+        /// The args to provide.
+        /// </param>
+        protected override void OnMemberClarified(EventArgs args)
+        {
+            // Rebuilding first means event handlers run after the new lists are in place. Swapping
+            // the two calls would let handlers read the lists as they were before the
+            // clarification.
+            Mount(_VisaSources);
+            base.OnMemberClarified(args);
+        }
+
+        private void Mount(IOConfigVisaSources visaSources)
+        {
+            // Translate All lists...
+            // Create a list of N5101APeerSources.
+            ArrayList compatibleSourceList = new ArrayList(visaSources.MessengerSources.Count);
+            IOConfigN5101APeerSource visaSource;
+            // The foreach casts each MessengerSources entry to ClarifiedVisaDeviceResource, so an
+            // entry of any other type would throw InvalidCastException.
+            foreach(ClarifiedVisaDeviceResource clarifiedAcmSource in visaSources.MessengerSources)//translation
+            {//this foreach loop is a type transformation or translation
+                visaSource = new IOConfigN5101APeerSource_NonSimulation(clarifiedAcmSource);
+                compatibleSourceList.Add(visaSource);
+            }
+
+            // Create a list of N5101APotentialPeerUpgradables.
+            ArrayList upgradeableSourceList = new ArrayList(visaSources.NonMessengerSources.Count);
+            IOConfigN5101APotentialPeerUpgradeable upgradeableSource;
+            foreach(ClarifiedVisaDeviceResource compatibleNonAcmSource in visaSources.NonMessengerSources)
+            {
+                upgradeableSource = new IOConfigN5101APotentialPeerUpgradeable(compatibleNonAcmSource);
+                upgradeableSourceList.Add(upgradeableSource);
+            }
+
+            // Create an arraylist of N5101APotentialPeerIncompatibles...
+            ArrayList incompatibleSourceList = new ArrayList(visaSources.NonSources.Count);
+            IOConfigN5101APotentialPeerIncompatible incompatibleSource;
+            foreach(ClarifiedVisaDeviceResource incompatibleSourceResource in visaSources.NonSources)
+            {
+                incompatibleSource = new IOConfigN5101APotentialPeerIncompatible(incompatibleSourceResource);
+                incompatibleSourceList.Add(incompatibleSource);
+            }
+
+            // Create an arraylist of N5101APotentialPeerUnclarifieds...
+            ArrayList unclarifiedVisaDeviceList = new ArrayList(visaSources.UnclarifiedVisaDevices.Count);
+            IOConfigN5101APotentialPeerUnclarified unclarifiedVisaDevice;
+            foreach(VisaDeviceResource unclarifiedVisaDeviceResource in visaSources.UnclarifiedVisaDevices)
+            {
+                // Unlike the other three wrappers, the unclarified one also receives the shared
+                // visaSources collection.
+                unclarifiedVisaDevice = new IOConfigN5101APotentialPeerUnclarified_NonSimulation(visaSources, unclarifiedVisaDeviceResource);
+                unclarifiedVisaDeviceList.Add(unclarifiedVisaDevice);
+            }
+
+            // Reset reffed Collections...
+            //reset is inherited from IOConfigVisaDevices base class
+            Reset(
+                compatibleSourceList
+                , upgradeableSourceList
+                , incompatibleSourceList
+                , unclarifiedVisaDeviceList
+                );
+        }
+    }
+
+
+    /// <summary>
+    /// Summary description for IOConfigVisaDevices.
+    /// </summary>
+    internal class IOConfigVisaDevices_Simulation : IOConfigVisaDevices
+    {
+        /// <summary>
+        /// The appconfig object.
+        /// </summary>
+        private IOConfigAppConfig _AppConfig = null;
+
+        /// <summary>
+        /// Constructor.
+        /// </summary>
+        /// <param name="appConfig"></param>
+        public IOConfigVisaDevices_Simulation(IOConfigAppConfig appConfig)
+        {
+            // Kept so OnMemberClarified can read the app config again and rebuild from its current
+            // settings.
+            _AppConfig = appConfig;
+            Mount(appConfig);
+        }
+		
+		/// <summary>
+        /// Remounts the device lists and raises the MemberClarified event.
+        /// </summary>
+        /// <param name="args">
+        /// The args to provide.
+        /// </param>
+        protected override void OnMemberClarified(EventArgs args)
+        {
+            // As in the non-simulated variant, the lists are rebuilt before the event is raised.
+            Mount(_AppConfig);
+            base.OnMemberClarified(args);
+        }
+
+        private void Mount(IOConfigAppConfig appConfig)
+        {
+            ArrayList compatibleSourceList = new ArrayList();
+            ArrayList upgradeableSourceList = new ArrayList();
+            // The simulation never produces incompatible devices, so this list always reaches
+            // Reset empty.
+            ArrayList myIncompatibleAcmSourceList = new ArrayList(); // Explicitly empty, always
+            ArrayList unclarifiedVisaDeviceList = new ArrayList();
+
+            // Exactly four instruments are simulated and visited in this order, so each category
+            // lists them in Instrument_1 to Instrument_4 order.
+            AddToListAsAppropriate(SimulatedInstrumentId.Instrument_1, appConfig, compatibleSourceList, upgradeableSourceList, unclarifiedVisaDeviceList);
+            AddToListAsAppropriate(SimulatedInstrumentId.Instrument_2, appConfig, compatibleSourceList, upgradeableSourceList, unclarifiedVisaDeviceList);
+            AddToListAsAppropriate(SimulatedInstrumentId.Instrument_3, appConfig, compatibleSourceList, upgradeableSourceList, unclarifiedVisaDeviceList);
+            AddToListAsAppropriate(SimulatedInstrumentId.Instrument_4, appConfig, compatibleSourceList, upgradeableSourceList, unclarifiedVisaDeviceList);
+            // Reset reffed Collections...
+            //call Reset in IOConfigVisaDevices base class
+            Reset(
+                compatibleSourceList
+                , upgradeableSourceList
+                , myIncompatibleAcmSourceList
+                , unclarifiedVisaDeviceList
+                );
+        }
+
+        private void AddToListAsAppropriate(SimulatedInstrumentId id, IOConfigAppConfig appConfig
+            , ArrayList compatibleSourceList 
+            , ArrayList upgradeableSourceList 
+            , ArrayList unclarifiedVisaDeviceList)
+        {
+            // An instrument switched off in the app config is treated as not yet identified rather
+            // than dropped.
+            if (!appConfig.GetIsOn(id))
+            {
+                IOConfigN5101APotentialPeerUnclarified_Simulation unclarifiedSimulatedN5101ASource = new IOConfigN5101APotentialPeerUnclarified_Simulation(id, appConfig);
+                unclarifiedVisaDeviceList.Add(unclarifiedSimulatedN5101ASource);
+            }
+            else
+            {
+                IOConfigSourceDetails details = appConfig.GetSourceDetails(id);
+                // A switched-on instrument whose model does not qualify falls through both
+                // branches and joins no list. For example, Instrument_3 switched on with a
+                // non-qualifying model ends up in none of the four lists.
+                if (details.IsN5101ACompatibleModel)
+                {
+                    // A qualifying model with the required option becomes a peer source. The same
+                    // model without the option becomes an upgradeable source, built from details
+                    // rather than from the id.
+                    if (details.HasN5101ARequiredOption)
+                    {
+                        IOConfigN5101APeerSource acmSource = new IOConfigN5101APeerSource_Simulation(id, appConfig);
+                        compatibleSourceList.Add(acmSource);
+                    }
+                    else
+                    {
+                        {
+                            IOConfigN5101APotentialPeerUpgradeable upgradeableSource = new IOConfigN5101APotentialPeerUpgradeable(details);
+                            upgradeableSourceList.Add(upgradeableSource);
+                        }
+                    }
+                }
+            }
+        }
+
+    }
+}
