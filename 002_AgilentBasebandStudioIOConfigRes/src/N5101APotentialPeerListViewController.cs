@@ -108,22 +108,22 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
         {
             bool updateRequired = false;
             string message = null;
-            if (result == IOConfigClarifyResult.Success)
+            if (result == IOConfigClarifyResult.N5101ACompatibleSource)
             {
                 updateRequired = true;
                 message = "This is a compatible instrument with the correct model number and option number.";
             }
-            else if (result == IOConfigClarifyResult.DeviceSuccessOptionFailure)
+            else if (result == IOConfigClarifyResult.NonN5101ACompatibleSource)
             {
                 updateRequired = true;
                 message = "This instrument has a non compatible option: the model number is correct, but the option number is incorrect.";
             }
-            else if (result == IOConfigClarifyResult.DeviceFailure)
+            else if (result == IOConfigClarifyResult.NonSource)
             {
                 updateRequired = true;
                 message = "This is a non compatible instrument: the model number is incorrect.";
             }
-            else if (result == IOConfigClarifyResult.Timeout)
+            else if (result == IOConfigClarifyResult.TimedOut)
             {
                 updateRequired = false;
                 message = "This instrument cannot be identified.  "
@@ -159,7 +159,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
                 // A first timeout does not report a result. The user chooses whether to retry:
                 // answering No shows nothing more and leaves the list unchanged. If the retry also
                 // times out, HandleResultOfClarification shows its timeout message.
-                if (result == IOConfigClarifyResult.Timeout)
+                if (result == IOConfigClarifyResult.TimedOut)
                 {
                     DialogResult reallyClarify =
                         MessageBox.Show("The instrument timed out on the identification.  "

@@ -1,6 +1,6 @@
 /*
  * Base for one pairing of a card with a peer, holding the card it belongs to and the result of its
- * last validation. Validate runs the subclass's PerformValidation, records Pass or Fail with the
+ * last validation. Validate runs the subclass's PerformValidation, records Passed or Failed with the
  * local time as text, then raises Validated, which the manager forwards to the card. A change to
  * the card's name is turned into this configuration's DescriptionChanged event.
  */
@@ -45,7 +45,7 @@ namespace Agilent.BasebandStudio.IOConfig
             // event is raised.
             bool passed = PerformValidation();
 
-            _LastValidationAttemptSuccessful = (passed) ? (IOConfigTestStatus.Pass) : (IOConfigTestStatus.Fail);
+            _LastValidationAttemptSuccessful = (passed) ? (IOConfigTestStatus.Passed) : (IOConfigTestStatus.Failed);
             _LastValidationAttemptDateTime = DateTime.Now.ToString();
 
             this.OnValidated(new IOConfigN5101AConfigValidatedEventArgs(this, passed));

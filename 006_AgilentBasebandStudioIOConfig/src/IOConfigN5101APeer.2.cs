@@ -306,11 +306,11 @@ namespace Agilent.BasebandStudio.IOConfig
 
             switch (result)
             {
-                case ClarifyResult.N5101ACompatibleSource :
+                case ClarifyResult.MessengerSource :
                     convertedResult = IOConfigClarifyResult.N5101ACompatibleSource;
                     break;
 
-                case ClarifyResult.NonN5101ACompatibleSource :
+                case ClarifyResult.NonMessengerSource :
                     convertedResult = IOConfigClarifyResult.NonN5101ACompatibleSource;
                     break;
 
@@ -318,7 +318,7 @@ namespace Agilent.BasebandStudio.IOConfig
                     convertedResult = IOConfigClarifyResult.NonSource;
                     break;
 
-                case ClarifyResult.ClarifyFailed_TimedOut :
+                case ClarifyResult.TimedOut :
                     convertedResult = IOConfigClarifyResult.TimedOut;
                     break;
 

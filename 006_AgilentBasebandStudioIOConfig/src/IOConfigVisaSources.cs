@@ -77,7 +77,7 @@ namespace Agilent.BasebandStudio.IOConfig
         /// The clarified device
         /// </param>
         /// <returns>
-        /// Result;  One of the following: (ClarifyResult.N5101ACompatibleSource|ClarifyResult.NonN5101ACompatibleSource|ClarifyResult.NonSource|ClarifyResult.TimedOut).
+        /// Result;  One of the following: (ClarifyResult.MessengerSource|ClarifyResult.NonMessengerSource|ClarifyResult.NonSource|ClarifyResult.TimedOut).
         /// </returns>
         public ClarifyResult Clarify(VisaDeviceResource unclarifiedVisaDevice, 
             TimeSpan timeout, 
@@ -99,11 +99,11 @@ namespace Agilent.BasebandStudio.IOConfig
             {
                 // Each identified result files the device in exactly one list. TimedOut, or any
                 // other value, reaches the default case and leaves every list unchanged.
-                case ClarifyResult.N5101ACompatibleSource:
+                case ClarifyResult.MessengerSource:
                     _MessengerSources.Add(clarifiedVisaDevice);
                     successful = true;
                     break;
-                case ClarifyResult.NonN5101ACompatibleSource:
+                case ClarifyResult.NonMessengerSource:
                     _NonMessengerSources.Add(clarifiedVisaDevice);
                     successful = true;
                     break;
@@ -141,7 +141,7 @@ namespace Agilent.BasebandStudio.IOConfig
         /// The clarified device
         /// </param>
         /// <returns>
-        /// Result;  One of the following: (ClarifyResult.N5101ACompatibleSource|ClarifyResult.NonN5101ACompatibleSource|ClarifyResult.NonSource|ClarifyResult.TimedOut).
+        /// Result;  One of the following: (ClarifyResult.MessengerSource|ClarifyResult.NonMessengerSource|ClarifyResult.NonSource|ClarifyResult.TimedOut).
         /// </returns>
         private ClarifyResult DoClarification(VisaDeviceResource unclarifiedVisaDevice, 
             TimeSpan timeout, 
@@ -193,15 +193,15 @@ namespace Agilent.BasebandStudio.IOConfig
                         session.WriteLine("DIAG:INFO:OPT?");
                         optResp = session.ReadLine();
                         optList = optResp.Split(",".ToCharArray());
-                        result = ClarifyResult.NonN5101ACompatibleSource;
+                        result = ClarifyResult.NonMessengerSource;
                         foreach(string optionString in optList)
                         {
                             // An option must equal "601" or "602" exactly. A reply of "001,602"
-                            // yields N5101ACompatibleSource, while "001,003" leaves the result at
-                            // NonN5101ACompatibleSource.
+                            // yields MessengerSource, while "001,003" leaves the result at
+                            // NonMessengerSource.
                             if (optionString == "601" || optionString == "602")
                             {
-                                result = ClarifyResult.N5101ACompatibleSource;
+                                result = ClarifyResult.MessengerSource;
                                 break;
                             }
                         }

@@ -17,6 +17,7 @@ namespace Agilent.BasebandStudio.Resources
 {
     public enum ClarifyResult
     {
+        Unclarified,
         NonSource,
         NonMessengerSource,
         MessengerSource,

@@ -7,6 +7,7 @@
  */
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using Agilent.BasebandStudio.N5101A.Runtime;
 using Agilent.BasebandStudio.N5101A.Remote;
 
@@ -50,8 +51,10 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
 		{
 		}
 		
-		public override void ReadFlash(uint flashOffsetInBytes, uint numBytesToRead, byte[] bytes, uint offset)
+		public override void ReadFlash(uint flashOffsetInBytes, uint numBytesToRead, [In, Out] byte[] bytes, uint offset)
 		{
+			// bytes is marked [In, Out] as in RemoteMercurySession: a remoting server copies back only
+			// the buffers its own method marks.
 			// Offsets and counts are cast to int for Array.Copy, which throws before copying if a
 			// range runs past either array. For example, reading 16 bytes at flash offset 256 into
 			// offset 4 fills bytes[4] through bytes[19].
@@ -159,7 +162,7 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
 			_Simulation.OnWriteU2Register(address, value);
 		}
 
-		public override void StreamFromU2(byte[] buffer, int offset, int count)
+		public override void StreamFromU2([In, Out] byte[] buffer, int offset, int count)
 		{
 			_Simulation.OnStreamFromU2(buffer, offset, count);
 		}
@@ -167,6 +170,18 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
 		public override void StreamToU2(byte[] buffer, int offset, int count)
 		{
 			_Simulation.OnStreamToU2(buffer, offset, count);
+		}
+
+		/// <summary>
+		/// Polls the simulation until it reads the app signal from U2 as set. The four signals
+		/// follow one another in MercuryU1Register, so 2 waits for AppSignal2FromU2.
+		/// </summary>
+		public override void WaitForAppSignalFromU2(int whichAppSignal)
+		{
+			while (_Simulation.OnReadU1Register(MercuryU1Register.AppSignal0FromU2 + whichAppSignal) == 0)
+			{
+				System.Threading.Thread.Sleep(1);
+			}
 		}
 
 	}

@@ -1,0 +1,79 @@
+/*
+ * Test helpers for what the tests share with the whole machine. The registry outlives the tests:
+ * RegisteredExplorers keeps the explorer registrations as they were before a test and puts them
+ * back after it. Programs run the project's programs from the test folder under mono, as the
+ * README starts them, with MONO_IOMAP=all so the simulation finds its flash image.
+ */
+using System;
+using System.Diagnostics;
+using System.IO;
+using Agilent.BasebandStudio.N5101A.Pci;
+using Agilent.BasebandStudio.N5101A.Remote;
+using Agilent.BasebandStudio.N5101A.Runtime;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Agilent.BasebandStudio.Tests
+{
+    public class RegisteredExplorers : IDisposable
+    {
+        private Type[] _Before = N5101AExplorerServices.GetRegisteredTypes();
+
+        /// <summary>
+        /// Registers the PCI and remote explorers, as RegisterExplorers does.
+        /// </summary>
+        public RegisteredExplorers()
+        {
+            N5101AExplorerServices.UnregisterAll();
+            N5101AExplorerServices.Register(typeof(PciMercuryExplorer));
+            N5101AExplorerServices.Register(typeof(RemoteMercuryExplorer));
+        }
+
+        public void Dispose()
+        {
+            N5101AExplorerServices.UnregisterAll();
+            foreach (Type type in _Before)
+            {
+                N5101AExplorerServices.Register(type);
+            }
+        }
+    }
+
+    public static class Programs
+    {
+        public static Process Start(string program, string arguments)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program) + "\" " + arguments);
+            info.UseShellExecute = false;
+            info.RedirectStandardInput = true;
+            info.RedirectStandardOutput = true;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return Process.Start(info);
+        }
+
+        public static void Run(string program)
+        {
+            Process process = Start(program, "");
+            Assert.True(process.WaitForExit(60000));
+            Assert.Equal(0, process.ExitCode);
+        }
+
+        /// <summary>
+        /// Starts the simulation example under the given card name and waits until it says the
+        /// card is published.
+        /// </summary>
+        public static Process StartSimulatedCard(string name)
+        {
+            Process process = Start("SimulatedN5101A.exe", name);
+            Assert.Contains("published", process.StandardOutput.ReadLine());
+            return process;
+        }
+
+        public static void Stop(Process simulatedCard)
+        {
+            simulatedCard.StandardInput.WriteLine();
+            Assert.True(simulatedCard.WaitForExit(30000));
+        }
+    }
+}

@@ -1,0 +1,151 @@
+/*
+ * The card runtime: registering explorers (J1, J2), a simulated card published by another process
+ * and found through discovery (J3), and the simulated card's I/O through its session (J4).
+ */
+using System;
+using System.Diagnostics;
+using System.Threading;
+using Agilent.BasebandStudio.N5101A;
+using Agilent.BasebandStudio.N5101A.Pci;
+using Agilent.BasebandStudio.N5101A.Remote;
+using Agilent.BasebandStudio.N5101A.Runtime;
+using Agilent.BasebandStudio.N5101A.Simulation;
+using Xunit;
+
+namespace Agilent.BasebandStudio.Tests
+{
+    public class RuntimeTests
+    {
+        /// <summary>
+        /// Mono's registry keeps key names in lower case, so the published session's name comes
+        /// back from discovery in lower case; the name in the card's flash keeps its case.
+        /// </summary>
+        public static N5101AResource FindByName(string name)
+        {
+            foreach (N5101AResource card in N5101AExplorer.Discover())
+            {
+                if (string.Equals(card.Name, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    return card;
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void RegisterExplorersRegistersThePciAndRemoteExplorersOnly()
+        {
+            using (new RegisteredExplorers())
+            {
+                N5101AExplorerServices.Register(typeof(RuntimeTests));
+                Programs.Run("RegisterExplorers.exe");
+
+                Assert.Equal(new Type[] { typeof(PciMercuryExplorer), typeof(RemoteMercuryExplorer) },
+                    N5101AExplorerServices.GetRegisteredTypes());
+            }
+        }
+
+        [Fact]
+        public void AfterDeregisterExplorersDiscoveryFindsNoCard()
+        {
+            using (new RegisteredExplorers())
+            {
+                Process card = Programs.StartSimulatedCard("DeregisteredCard");
+                try
+                {
+                    Assert.NotNull(FindByName("DeregisteredCard"));
+                    Programs.Run("DeregisterExplorers.exe");
+                    Assert.Empty(N5101AExplorer.Discover());
+                }
+                finally
+                {
+                    Programs.Stop(card);
+                }
+            }
+        }
+
+        [Fact]
+        public void ACardPublishedByAnotherProcessIsFoundAndAnswersUntilStopped()
+        {
+            using (new RegisteredExplorers())
+            {
+                Process process = Programs.StartSimulatedCard("RemoteCard");
+                try
+                {
+                    N5101AResource card = FindByName("RemoteCard");
+                    Assert.Equal("Simulated N5101A", card.Description);
+                    Assert.Equal(card.Address, N5101AExplorer.Find(card.Address).Address);
+
+                    N5101ASession session = card.CreateSession();
+                    session.Open();
+                    Assert.Equal("RemoteCard", session.Flash.UtilityArea.Name);
+                    session.WriteU2Register(0x7750, 0x12345);
+                    Assert.Equal(0x12345UL, session.ReadU2Register(0x7750));
+                    session.Close();
+                }
+                finally
+                {
+                    Programs.Stop(process);
+                }
+                Assert.Null(FindByName("RemoteCard"));
+            }
+        }
+
+        [Fact]
+        public void ASimulatedCardSessionDrivesTheClockedGasket()
+        {
+            MercurySimGasket gasket = new MercurySimGasket("LocalCard");
+            InternalN5101ASession session = new RemoteMercurySessionAdapter(new SimulatedMercurySession(gasket));
+            session.Open();
+
+            session.RearPanelLed = true;
+            session.AppSignal1ToU2 = true;
+            session.TestRegister = 0xA5A55A5A;
+            Assert.True(session.RearPanelLed);
+            Assert.False(session.BoardLed);
+            Assert.True(gasket.FromGasket.AppSignalOutput1);
+            Assert.Equal(0xA5A55A5AU, session.TestRegister);
+
+            Assert.False(session.AppSignal2FromU2);
+            Thread sandbox = new Thread(delegate()
+            {
+                Thread.Sleep(100);
+                MercurySimToGasket toGasket = new MercurySimToGasket();
+                toGasket.AppSignalInput2 = true;
+                gasket.ToGasket = toGasket;
+            });
+            sandbox.Start();
+            session.EndWaitForAppSignalFromU2(session.BeginWaitForAppSignalFromU2(2, null));
+            Assert.True(session.AppSignal2FromU2);
+
+            N5101AFlashUtilityArea utilityArea = new N5101AFlash(session).UtilityArea;
+            Assert.Equal("LocalCard", utilityArea.Name);
+            utilityArea.BarCode = "N5101A123456";
+            Assert.Equal("N5101A123456", new N5101AFlash(session).UtilityArea.BarCode);
+            Assert.Equal("LocalCard", utilityArea.Name);
+
+            Thread clock = new Thread(new ThreadStart(new SimulatedN5101A.Sandbox(gasket).Run));
+            clock.IsBackground = true;
+            clock.Start();
+
+            N5101ASession card = new N5101ASession(session);
+            card.WriteU2Register(0x7750, 0x80000);
+            card.WriteU2Register(0x7758, 0x00001);
+            Assert.Equal(0x80000UL, card.ReadU2Register(0x7750));
+            Assert.Equal(0x00001UL, card.ReadU2Register(0x7758));
+
+            // The outbound stream hands back what was read only once 25 more values are waiting,
+            // so 64 values go in for the 32 that come back.
+            InternalStreamingBuffer toU2 = session.AllocStreamingBuffer(64 * 8);
+            for (int i = 0; i < toU2.Bytes.Length; i++)
+            {
+                toU2.Bytes[i] = (byte)(i * 7);
+            }
+            session.EndStreamToU2(session.BeginStreamToU2(toU2, 0, toU2.Bytes.Length, null));
+            InternalStreamingBuffer fromU2 = session.AllocStreamingBuffer(32 * 8);
+            session.EndStreamFromU2(session.BeginStreamFromU2(fromU2, 0, fromU2.Bytes.Length, null));
+            Assert.Equal(new ArraySegment<byte>(toU2.Bytes, 0, 32 * 8), fromU2.Bytes);
+            session.Close();
+        }
+    }
+}
