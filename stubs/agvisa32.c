@@ -46,12 +46,11 @@ struct object {
 
 static struct object objects[MAX_OBJECTS];   /* handle n is objects[n - 1] */
 static char resources[MAX_RESOURCES][256];
-static int resourceCount = -1;
+static int resourceCount = 0;
 
+/* Read anew each time a resource manager opens, as InstrumentIO's refresh does. */
 static void load_resources(void)
 {
-    if (resourceCount >= 0)
-        return;
     resourceCount = 0;
     const char *setting = getenv("AGVISA_RESOURCES");
     while (setting && *setting && resourceCount < MAX_RESOURCES) {
