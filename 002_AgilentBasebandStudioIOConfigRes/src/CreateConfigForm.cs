@@ -78,7 +78,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 			// sourceLabel
 			// 
 			this.sourceLabel.Location = new System.Drawing.Point(8, 40);
-			this.sourceLabel.Size = new System.Drawing.Size(128, 16);
+			this.sourceLabel.Size = new System.Drawing.Size(128, 32);
 			this.sourceLabel.Text = "Compatible instrument:";
 			// 
 			// sourceListBox
