@@ -112,10 +112,7 @@ namespace Agilent.BasebandStudio.Tests
                 Assert.False(ModalDialogs.Find(window, "detailsButton").Enabled);
 
                 ModalDialogs.Select(window, "compatibleInstrumentListView", 0);
-                ModalDialogs.While(delegate
-                {
-                    ModalDialogs.Click(window, "detailsButton");
-                },
+                ModalDialogs.While(delegate { ModalDialogs.Click(window, "detailsButton"); },
                     delegate(Form details)
                     {
                         Assert.Equal("E4438C", ModalDialogs.Find(details, "modelTextBox").Text);
@@ -129,10 +126,7 @@ namespace Agilent.BasebandStudio.Tests
                 ModalDialogs.Click(window, "displayHelloButton");
                 instrument.Received("DISPlay:MESSage \"\"");
 
-                ModalDialogs.While(delegate
-                {
-                    ModalDialogs.Click(window, "instrumentSearchButton");
-                },
+                ModalDialogs.While(delegate { ModalDialogs.Click(window, "instrumentSearchButton"); },
                     delegate(Form search)
                     {
                         Assert.Equal(new string[] {
@@ -171,7 +165,7 @@ namespace Agilent.BasebandStudio.Tests
         public void TheHardwareConfigurationDialogAddsShowsAndRemovesPairs()
         {
             using (new RegisteredExplorers())
-            using (new Instrument("127.0.0.2", "Agilent Technologies,E4438C,US40000001,C.05.00", "601", "PASS"))
+            using (new Instrument("127.0.0.2", Instrument.Compatible, "601", "PASS"))
             {
                 Environment.SetEnvironmentVariable("AGVISA_RESOURCES", "TCPIP0::127.0.0.2::INSTR");
                 Process process = Programs.StartSimulatedCard("DialogCard");
@@ -194,20 +188,14 @@ namespace Agilent.BasebandStudio.Tests
                         ((ListBox)ModalDialogs.Find(create, "sourceListBox")).SelectedItem = "TCPIP0::127.0.0.2::INSTR";
                         ModalDialogs.Click(create, "OKButton");
                     };
-                    ModalDialogs.While(delegate
-                    {
-                        ModalDialogs.Click(dialog, "addButton");
-                    },
+                    ModalDialogs.While(delegate { ModalDialogs.Click(dialog, "addButton"); },
                         pickCardAndSource);
                     Assert.True(DiscoveryManager.IsRegistered(pair));
                     Assert.Equal(2, pairs.Items.Count);
                     Assert.Equal("dialogcard & TCPIP0::127.0.0.2::INSTR", pairs.Items[1]);
 
                     // The same pair again is refused, and the dialog stays open until cancelled.
-                    ModalDialogs.While(delegate
-                    {
-                        ModalDialogs.Click(dialog, "addButton");
-                    },
+                    ModalDialogs.While(delegate { ModalDialogs.Click(dialog, "addButton"); },
                         delegate(Form create)
                         {
                             pickCardAndSource(create);
@@ -236,10 +224,7 @@ namespace Agilent.BasebandStudio.Tests
                             ModalDialogs.Click(details, "closeButton");
                         });
 
-                    ModalDialogs.While(delegate
-                    {
-                        ModalDialogs.Click(dialog, "removeButton");
-                    },
+                    ModalDialogs.While(delegate { ModalDialogs.Click(dialog, "removeButton"); },
                         ModalDialogs.Answer(DialogResult.Yes));
                     Assert.False(DiscoveryManager.IsRegistered(pair));
                     Assert.Equal(new object[] { "(none)" }, new ArrayList(pairs.Items).ToArray());

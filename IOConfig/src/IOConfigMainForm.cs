@@ -34,10 +34,10 @@ namespace IOConfig
         private void InitializeComponent()
         {
             this.compatibleInstrumentListView = new ListView();
-            this.detailsButton = CreateButton("detailsButton", "&Details", 8);
-            this.displayHelloButton = CreateButton("displayHelloButton", "Display He&llo", 112);
-            this.instrumentSearchButton = CreateButton("instrumentSearchButton", "Instrument &Search", 216);
-            this.refreshButton = CreateButton("refreshButton", "Re&fresh", 424);
+            this.detailsButton = CreateButton("detailsButton", "&Details", 8, 96);
+            this.displayHelloButton = CreateButton("displayHelloButton", "Display He&llo", 112, 96);
+            this.instrumentSearchButton = CreateButton("instrumentSearchButton", "Instrument &Search", 216, 120);
+            this.refreshButton = CreateButton("refreshButton", "Re&fresh", 424, 96);
             // 
             // compatibleInstrumentListView
             // 
@@ -61,13 +61,13 @@ namespace IOConfig
             this.Text = "Agilent Baseband Studio IO Config";
         }
 
-        private Button CreateButton(string name, string text, int left)
+        private Button CreateButton(string name, string text, int left, int width)
         {
             Button button = new Button();
             button.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             button.Location = new Point(left, 312);
             button.Name = name;
-            button.Size = new Size(left == 216 ? 120 : 96, 32);
+            button.Size = new Size(width, 32);
             button.Text = text;
             return button;
         }
