@@ -168,73 +168,74 @@ namespace Agilent.BasebandStudio.Tests
             using (new Instrument("127.0.0.2", Instrument.Compatible, "601", "PASS"))
             {
                 Environment.SetEnvironmentVariable("AGVISA_RESOURCES", "TCPIP0::127.0.0.2::INSTR");
-                Process process = Programs.StartSimulatedCard("DialogCard");
-                Address card = RuntimeTests.FindByName("DialogCard").Address;
-                MercurySourcePairAddress pair = new MercurySourcePairAddress(card, "TCPIP0::127.0.0.2::INSTR");
-                try
+                using (new SimulatedCard("DialogCard"))
                 {
-                    N5101ASession session = RuntimeTests.FindByName("DialogCard").CreateSession();
-                    session.Flash.UtilityArea.BarCode = "N5101A424242";
-
-                    MercurySourcePairResourceDialog dialog = new MercurySourcePairResourceDialog();
-                    dialog.Show();
-                    ListBox pairs = (ListBox)ModalDialogs.Find(dialog, "mercurySourcePairListBox");
-                    Assert.Equal(new object[] { "(none)" }, new ArrayList(pairs.Items).ToArray());
-
-                    Action<Form> pickCardAndSource = delegate(Form create)
+                    Address card = RuntimeTests.FindByName("DialogCard").Address;
+                    MercurySourcePairAddress pair = new MercurySourcePairAddress(card, "TCPIP0::127.0.0.2::INSTR");
+                    try
                     {
-                        ((ComboBox)ModalDialogs.Find(create, "n5101AComboBox")).SelectedItem = "DialogCard";
-                        Assert.False(ModalDialogs.Find(create, "OKButton").Enabled);
-                        ((ListBox)ModalDialogs.Find(create, "sourceListBox")).SelectedItem = "TCPIP0::127.0.0.2::INSTR";
-                        ModalDialogs.Click(create, "OKButton");
-                    };
-                    ModalDialogs.While(delegate { ModalDialogs.Click(dialog, "addButton"); },
-                        pickCardAndSource);
-                    Assert.True(DiscoveryManager.IsRegistered(pair));
-                    Assert.Equal(2, pairs.Items.Count);
-                    Assert.Equal("dialogcard & TCPIP0::127.0.0.2::INSTR", pairs.Items[1]);
+                        N5101ASession session = RuntimeTests.FindByName("DialogCard").CreateSession();
+                        session.Flash.UtilityArea.BarCode = "N5101A424242";
 
-                    // The same pair again is refused, and the dialog stays open until cancelled.
-                    ModalDialogs.While(delegate { ModalDialogs.Click(dialog, "addButton"); },
-                        delegate(Form create)
+                        MercurySourcePairResourceDialog dialog = new MercurySourcePairResourceDialog();
+                        dialog.Show();
+                        ListBox pairs = (ListBox)ModalDialogs.Find(dialog, "mercurySourcePairListBox");
+                        Assert.Equal(new object[] { "(none)" }, new ArrayList(pairs.Items).ToArray());
+
+                        Action<Form> pickCardAndSource = delegate(Form create)
                         {
-                            pickCardAndSource(create);
-                            Assert.True(create.Visible);
-                            ModalDialogs.Click(create, "cancelButton");
-                        },
-                        ModalDialogs.Answer(DialogResult.OK));
-                    Assert.Equal(2, pairs.Items.Count);
+                            ((ComboBox)ModalDialogs.Find(create, "n5101AComboBox")).SelectedItem = "DialogCard";
+                            Assert.False(ModalDialogs.Find(create, "OKButton").Enabled);
+                            ((ListBox)ModalDialogs.Find(create, "sourceListBox")).SelectedItem = "TCPIP0::127.0.0.2::INSTR";
+                            ModalDialogs.Click(create, "OKButton");
+                        };
+                        ModalDialogs.While(delegate { ModalDialogs.Click(dialog, "addButton"); },
+                            pickCardAndSource);
+                        Assert.True(DiscoveryManager.IsRegistered(pair));
+                        Assert.Equal(2, pairs.Items.Count);
+                        Assert.Equal("dialogcard & TCPIP0::127.0.0.2::INSTR", pairs.Items[1]);
 
-                    pairs.SelectedIndex = 1;
-                    Assert.Equal("Simulated N5101A", ModalDialogs.Find(dialog, "n5101ADescription").Text);
-                    Assert.Equal("TCPIP0::127.0.0.2::INSTR", ModalDialogs.Find(dialog, "sourceVisaName").Text);
-                    ModalDialogs.While(delegate
+                        // The same pair again is refused, and the dialog stays open until cancelled.
+                        ModalDialogs.While(delegate { ModalDialogs.Click(dialog, "addButton"); },
+                            delegate(Form create)
+                            {
+                                pickCardAndSource(create);
+                                Assert.True(create.Visible);
+                                ModalDialogs.Click(create, "cancelButton");
+                            },
+                            ModalDialogs.Answer(DialogResult.OK));
+                        Assert.Equal(2, pairs.Items.Count);
+
+                        pairs.SelectedIndex = 1;
+                        Assert.Equal("Simulated N5101A", ModalDialogs.Find(dialog, "n5101ADescription").Text);
+                        Assert.Equal("TCPIP0::127.0.0.2::INSTR", ModalDialogs.Find(dialog, "sourceVisaName").Text);
+                        ModalDialogs.While(delegate
+                        {
+                            ModalDialogs.Click(dialog, "n5101ADetailsButton");
+                            ModalDialogs.Click(dialog, "sourceDetailsButton");
+                        },
+                            delegate(Form details)
+                            {
+                                Assert.Equal("N5101A424242", ModalDialogs.Find(details, "barCodeTextBox").Text);
+                                ModalDialogs.Click(details, "closeButton");
+                            },
+                            delegate(Form details)
+                            {
+                                Assert.Equal("E4438C", ModalDialogs.Find(details, "modelTextBox").Text);
+                                ModalDialogs.Click(details, "closeButton");
+                            });
+
+                        ModalDialogs.While(delegate { ModalDialogs.Click(dialog, "removeButton"); },
+                            ModalDialogs.Answer(DialogResult.Yes));
+                        Assert.False(DiscoveryManager.IsRegistered(pair));
+                        Assert.Equal(new object[] { "(none)" }, new ArrayList(pairs.Items).ToArray());
+                        ModalDialogs.Click(dialog, "OKButton");
+                        Assert.Null(dialog.SelectedMercurySourcePairResource);
+                    }
+                    finally
                     {
-                        ModalDialogs.Click(dialog, "n5101ADetailsButton");
-                        ModalDialogs.Click(dialog, "sourceDetailsButton");
-                    },
-                        delegate(Form details)
-                        {
-                            Assert.Equal("N5101A424242", ModalDialogs.Find(details, "barCodeTextBox").Text);
-                            ModalDialogs.Click(details, "closeButton");
-                        },
-                        delegate(Form details)
-                        {
-                            Assert.Equal("E4438C", ModalDialogs.Find(details, "modelTextBox").Text);
-                            ModalDialogs.Click(details, "closeButton");
-                        });
-
-                    ModalDialogs.While(delegate { ModalDialogs.Click(dialog, "removeButton"); },
-                        ModalDialogs.Answer(DialogResult.Yes));
-                    Assert.False(DiscoveryManager.IsRegistered(pair));
-                    Assert.Equal(new object[] { "(none)" }, new ArrayList(pairs.Items).ToArray());
-                    ModalDialogs.Click(dialog, "OKButton");
-                    Assert.Null(dialog.SelectedMercurySourcePairResource);
-                }
-                finally
-                {
-                    DiscoveryManager.DeregisterAddress(pair);
-                    Programs.Stop(process);
+                        DiscoveryManager.DeregisterAddress(pair);
+                    }
                 }
             }
         }

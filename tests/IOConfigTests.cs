@@ -106,8 +106,7 @@ namespace Agilent.BasebandStudio.Tests
         {
             using (new RegisteredExplorers())
             {
-                Process process = Programs.StartSimulatedCard("RealPathCard");
-                try
+                using (new SimulatedCard("RealPathCard"))
                 {
                     N5101ASession session = RuntimeTests.FindByName("RealPathCard").CreateSession();
                     session.Flash.UtilityArea.BarCode = "N5101A777777";
@@ -131,10 +130,6 @@ namespace Agilent.BasebandStudio.Tests
                     Assert.Empty(details.CreateErrorReport());
                     Assert.Equal(0xA5A55A5AU, session.TestRegister);
                 }
-                finally
-                {
-                    Programs.Stop(process);
-                }
             }
         }
 
@@ -143,8 +138,7 @@ namespace Agilent.BasebandStudio.Tests
         {
             using (new RegisteredExplorers())
             {
-                Process process = Programs.StartSimulatedCard("PairedCard");
-                try
+                using (new SimulatedCard("PairedCard"))
                 {
                     IOConfigN5101A card = CardNamed(IOConfigExecutive.Create(5, true).Context, "PairedCard");
                     IOConfigN5101APeerSource source = CompatibleSource(SimulationContext(new IOConfigAppConfig()), "TCPIP0::SimulatedInstrument1:INST");
@@ -169,10 +163,6 @@ namespace Agilent.BasebandStudio.Tests
                     }
                     Assert.Empty(MercurySourcePairExplorer.Discover());
                     Assert.Equal(0, card.ConfigManager.N5101AConfigListCount);
-                }
-                finally
-                {
-                    Programs.Stop(process);
                 }
             }
         }

@@ -59,21 +59,26 @@ namespace Agilent.BasebandStudio.Tests
             Assert.Equal(0, process.ExitCode);
         }
 
-        /// <summary>
-        /// Starts the simulation example under the given card name and waits until it says the
-        /// card is published.
-        /// </summary>
-        public static Process StartSimulatedCard(string name)
+    }
+
+    /// <summary>
+    /// The simulation example, run under the given card name from when it says the card is
+    /// published until Dispose presses Enter and it has withdrawn the card.
+    /// </summary>
+    public class SimulatedCard : IDisposable
+    {
+        private Process _Process;
+
+        public SimulatedCard(string name)
         {
-            Process process = Start("SimulatedN5101A.exe", name);
-            Assert.Contains("published", process.StandardOutput.ReadLine());
-            return process;
+            _Process = Programs.Start("SimulatedN5101A.exe", name);
+            Assert.Contains("published", _Process.StandardOutput.ReadLine());
         }
 
-        public static void Stop(Process simulatedCard)
+        public void Dispose()
         {
-            simulatedCard.StandardInput.WriteLine();
-            Assert.True(simulatedCard.WaitForExit(30000));
+            _Process.StandardInput.WriteLine();
+            Assert.True(_Process.WaitForExit(30000));
         }
     }
 }

@@ -78,48 +78,49 @@ namespace Agilent.BasebandStudio.Tests
         {
             using (new RegisteredExplorers())
             {
-                Process process = Programs.StartSimulatedCard("FaderCard");
-                Address card = RuntimeTests.FindByName("FaderCard").Address;
-                Address absent = new PciMercuryAddress(3, 7);
-                DualChannelFaderAddress dual = new DualChannelFaderAddress(card, "GPIB0::19::INSTR", absent, "GPIB0::20::INSTR");
-                SingleChannelFaderAddress single = new SingleChannelFaderAddress(card, "TCPIP0::127.0.0.2::INSTR");
-                HardDiscStreamerAddress streamer = new HardDiscStreamerAddress(card, "TCPIP0::127.0.0.3::INSTR");
-                DiscoveryManager.RegisterAddress(dual);
-                DiscoveryManager.RegisterAddress(single);
-                DiscoveryManager.RegisterAddress(streamer);
-                try
+                using (new SimulatedCard("FaderCard"))
                 {
-                    DualChannelFaderResource fader = (DualChannelFaderResource)Assert.Single(DualChannelFaderExplorer.Discover());
-                    Assert.Equal(dual, fader.Address);
-                    Assert.Equal(2, fader.Children.Count);
-                    Assert.Same(fader.Channel1, fader.Children[1]);
-                    Assert.Equal(card, fader.Channel0.MercurySourcePair.Mercury.Address);
-                    Assert.Equal("GPIB0::19::INSTR", fader.Channel0.MercurySourcePair.MessengerSource.Address.VisaResourceName);
-                    Assert.Null(fader.Channel1.MercurySourcePair.Mercury);
-                    Assert.Equal("GPIB0::20::INSTR", fader.Channel1.MercurySourcePair.MessengerSource.Address.VisaResourceName);
+                    Address card = RuntimeTests.FindByName("FaderCard").Address;
+                    Address absent = new PciMercuryAddress(3, 7);
+                    DualChannelFaderAddress dual = new DualChannelFaderAddress(card, "GPIB0::19::INSTR", absent, "GPIB0::20::INSTR");
+                    SingleChannelFaderAddress single = new SingleChannelFaderAddress(card, "TCPIP0::127.0.0.2::INSTR");
+                    HardDiscStreamerAddress streamer = new HardDiscStreamerAddress(card, "TCPIP0::127.0.0.3::INSTR");
+                    DiscoveryManager.RegisterAddress(dual);
+                    DiscoveryManager.RegisterAddress(single);
+                    DiscoveryManager.RegisterAddress(streamer);
+                    try
+                    {
+                        DualChannelFaderResource fader = (DualChannelFaderResource)Assert.Single(DualChannelFaderExplorer.Discover());
+                        Assert.Equal(dual, fader.Address);
+                        Assert.Equal(2, fader.Children.Count);
+                        Assert.Same(fader.Channel1, fader.Children[1]);
+                        Assert.Equal(card, fader.Channel0.MercurySourcePair.Mercury.Address);
+                        Assert.Equal("GPIB0::19::INSTR", fader.Channel0.MercurySourcePair.MessengerSource.Address.VisaResourceName);
+                        Assert.Null(fader.Channel1.MercurySourcePair.Mercury);
+                        Assert.Equal("GPIB0::20::INSTR", fader.Channel1.MercurySourcePair.MessengerSource.Address.VisaResourceName);
 
-                    SingleChannelFaderResource singleFader = (SingleChannelFaderResource)Assert.Single(SingleChannelFaderExplorer.Discover());
-                    Assert.Equal("TCPIP0::127.0.0.2::INSTR", singleFader.Channel0.MercurySourcePair.MessengerSource.Address.VisaResourceName);
-                    HardDiscStreamerResource hardDisc = (HardDiscStreamerResource)Assert.Single(HardDiscStreamerExplorer.Discover());
-                    Assert.Equal(streamer, hardDisc.Address);
-                    Assert.Equal(card, hardDisc.MercurySourcePair.Mercury.Address);
+                        SingleChannelFaderResource singleFader = (SingleChannelFaderResource)Assert.Single(SingleChannelFaderExplorer.Discover());
+                        Assert.Equal("TCPIP0::127.0.0.2::INSTR", singleFader.Channel0.MercurySourcePair.MessengerSource.Address.VisaResourceName);
+                        HardDiscStreamerResource hardDisc = (HardDiscStreamerResource)Assert.Single(HardDiscStreamerExplorer.Discover());
+                        Assert.Equal(streamer, hardDisc.Address);
+                        Assert.Equal(card, hardDisc.MercurySourcePair.Mercury.Address);
 
-                    // Holding the fader holds every device under it, the missing card aside.
-                    Assert.True(fader.Acquire(TimeSpan.Zero));
-                    Resource source = fader.Channel1.MercurySourcePair.MessengerSource;
-                    Assert.False(AcquiredElsewhere(source));
-                    fader.Release();
-                    Assert.True(AcquiredElsewhere(source));
+                        // Holding the fader holds every device under it, the missing card aside.
+                        Assert.True(fader.Acquire(TimeSpan.Zero));
+                        Resource source = fader.Channel1.MercurySourcePair.MessengerSource;
+                        Assert.False(AcquiredElsewhere(source));
+                        fader.Release();
+                        Assert.True(AcquiredElsewhere(source));
+                    }
+                    finally
+                    {
+                        DiscoveryManager.DeregisterAddress(dual);
+                        DiscoveryManager.DeregisterAddress(single);
+                        DiscoveryManager.DeregisterAddress(streamer);
+                    }
+                    Assert.Empty(DualChannelFaderExplorer.Discover());
+                    Assert.False(DiscoveryManager.IsRegistered(new SingleChannelFaderAddress(card, "TCPIP0::127.0.0.2::INSTR")));
                 }
-                finally
-                {
-                    DiscoveryManager.DeregisterAddress(dual);
-                    DiscoveryManager.DeregisterAddress(single);
-                    DiscoveryManager.DeregisterAddress(streamer);
-                    Programs.Stop(process);
-                }
-                Assert.Empty(DualChannelFaderExplorer.Discover());
-                Assert.False(DiscoveryManager.IsRegistered(new SingleChannelFaderAddress(card, "TCPIP0::127.0.0.2::INSTR")));
             }
         }
 

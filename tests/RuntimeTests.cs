@@ -50,16 +50,11 @@ namespace Agilent.BasebandStudio.Tests
         {
             using (new RegisteredExplorers())
             {
-                Process card = Programs.StartSimulatedCard("DeregisteredCard");
-                try
+                using (new SimulatedCard("DeregisteredCard"))
                 {
                     Assert.NotNull(FindByName("DeregisteredCard"));
                     Programs.Run("DeregisterExplorers.exe");
                     Assert.Empty(N5101AExplorer.Discover());
-                }
-                finally
-                {
-                    Programs.Stop(card);
                 }
             }
         }
@@ -69,8 +64,7 @@ namespace Agilent.BasebandStudio.Tests
         {
             using (new RegisteredExplorers())
             {
-                Process process = Programs.StartSimulatedCard("RemoteCard");
-                try
+                using (new SimulatedCard("RemoteCard"))
                 {
                     N5101AResource card = FindByName("RemoteCard");
                     Assert.Equal("Simulated N5101A", card.Description);
@@ -82,10 +76,6 @@ namespace Agilent.BasebandStudio.Tests
                     session.WriteU2Register(0x7750, 0x12345);
                     Assert.Equal(0x12345UL, session.ReadU2Register(0x7750));
                     session.Close();
-                }
-                finally
-                {
-                    Programs.Stop(process);
                 }
                 Assert.Null(FindByName("RemoteCard"));
             }
