@@ -1,8 +1,10 @@
 /*
- * Test helpers for what the tests share with the whole machine. The registry outlives the tests:
- * RegisteredExplorers keeps the explorer registrations as they were before a test and puts them
- * back after it. Programs run the project's programs from the test folder under mono, as the
- * README starts them, with MONO_IOMAP=all so the simulation finds its flash image.
+ * Test helpers for what the tests share with the whole machine. The machine's registry outlives
+ * the tests and holds what the programs registered there: TestRegistry gives the run a registry of
+ * its own, which the programs the tests start inherit. RegisteredExplorers keeps the explorer
+ * registrations as they were before a test and puts them back after it. Programs run the
+ * project's programs from the test folder under mono, as the README starts them, with
+ * MONO_IOMAP=all so the simulation finds its flash image.
  */
 using System;
 using System.Diagnostics;
@@ -14,8 +16,32 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+namespace System.Runtime.CompilerServices
+{
+    internal class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
 namespace Agilent.BasebandStudio.Tests
 {
+    internal static class TestRegistry
+    {
+        /// <summary>
+        /// Before any test, moves mono's LocalMachine registry to an empty folder beside the tests.
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void UseAnEmptyRegistry()
+        {
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "registry");
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", folder);
+        }
+    }
+
     public class RegisteredExplorers : IDisposable
     {
         private Type[] _Before = N5101AExplorerServices.GetRegisteredTypes();
