@@ -225,6 +225,11 @@ namespace Agilent.BasebandStudio.Tests
                                 ModalDialogs.Click(details, "closeButton");
                             });
 
+                        // No selection, as when the list is cleared, counts as "(none)".
+                        pairs.SelectedIndex = -1;
+                        Assert.False(ModalDialogs.Find(dialog, "removeButton").Enabled);
+                        pairs.SelectedIndex = 1;
+
                         ModalDialogs.While(delegate { ModalDialogs.Click(dialog, "removeButton"); },
                             ModalDialogs.Answer(DialogResult.Yes));
                         Assert.False(DiscoveryManager.IsRegistered(pair));

@@ -1,9 +1,11 @@
 /*
  * The card runtime: registering explorers (J1, J2), a simulated card published by another process
- * and found through discovery (J3), and the simulated card's I/O through its session (J4).
+ * and found through discovery, each card at a port of its own (J3), and the simulated card's I/O
+ * through its session (J4).
  */
 using System;
 using System.Diagnostics;
+using System.Net.Sockets;
 using System.Threading;
 using Agilent.BasebandStudio.N5101A;
 using Agilent.BasebandStudio.N5101A.Pci;
@@ -79,6 +81,27 @@ namespace Agilent.BasebandStudio.Tests
                 }
                 Assert.Null(FindByName("RemoteCard"));
             }
+
+            // Each card that one process publishes listens at a port of its own. A plain connection
+            // checks each: a remoting call would leave this process connected to itself on a port
+            // that the cards of later tests take.
+            MercurySimGasket first = new MercurySimGasket("FirstOfTwo");
+            MercurySimGasket second = new MercurySimGasket("SecondOfTwo");
+            first.Start();
+            second.Start();
+            try
+            {
+                foreach (MercurySimGasket published in new MercurySimGasket[] { first, second })
+                {
+                    Uri url = new Uri(RemoteMercuryServices.GetSessionInfo(published.Name).ObjectUrl);
+                    new TcpClient(url.Host, url.Port).Close();
+                }
+            }
+            finally
+            {
+                first.Stop();
+                second.Stop();
+            }
         }
 
         [Fact]
@@ -124,17 +147,22 @@ namespace Agilent.BasebandStudio.Tests
             Assert.Equal(0x80000UL, card.ReadU2Register(0x7750));
             Assert.Equal(0x00001UL, card.ReadU2Register(0x7758));
 
-            // The outbound stream hands back what was read only once 25 more values are waiting,
-            // so 64 values go in for the 32 that come back.
-            InternalStreamingBuffer toU2 = session.AllocStreamingBuffer(64 * 8);
+            // The outbound stream hands back all that went in, with no more values behind it.
+            InternalStreamingBuffer toU2 = session.AllocStreamingBuffer(32 * 8);
             for (int i = 0; i < toU2.Bytes.Length; i++)
             {
                 toU2.Bytes[i] = (byte)(i * 7);
             }
             session.EndStreamToU2(session.BeginStreamToU2(toU2, 0, toU2.Bytes.Length, null));
             InternalStreamingBuffer fromU2 = session.AllocStreamingBuffer(32 * 8);
-            session.EndStreamFromU2(session.BeginStreamFromU2(fromU2, 0, fromU2.Bytes.Length, null));
-            Assert.Equal(new ArraySegment<byte>(toU2.Bytes, 0, 32 * 8), fromU2.Bytes);
+            Thread reader = new Thread(delegate()
+            {
+                session.EndStreamFromU2(session.BeginStreamFromU2(fromU2, 0, fromU2.Bytes.Length, null));
+            });
+            reader.IsBackground = true;
+            reader.Start();
+            Assert.True(reader.Join(30000));
+            Assert.Equal(toU2.Bytes, fromU2.Bytes);
             session.Close();
         }
     }

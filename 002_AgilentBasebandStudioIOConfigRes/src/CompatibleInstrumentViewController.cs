@@ -195,6 +195,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
                     peerSource.FirmwareRevision);
                 // ShowDialog blocks until the user closes the details form.
                 form.ShowDialog();
+                form.Dispose();
             }
         }
 

@@ -361,15 +361,16 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 		}
 
 		/// <summary>
-		/// Fires both for user clicks and for SelectedIndex being set in code. Index 0 is "(none)";
-		/// any higher index n reads list element n - 1.
+		/// Fires both for user clicks and for SelectedIndex being set in code. Index 0 is "(none)",
+		/// and so is -1, no selection, as when the list is cleared; any higher index n reads list
+		/// element n - 1.
 		/// </summary>
 		private void mercurySourcePairListBox_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			SetAllTextBoxes("Searching...");
 
 			int index = mercurySourcePairListBox.SelectedIndex;
-			bool isNone = (index == 0);
+			bool isNone = (index <= 0);
 			m_selectedMercurySourcePairResource = isNone ? null : (MercurySourcePairResource)m_mercurySourcePairResourceList[index - 1];
 			
 			// Fields stay "N/A" when the selected pair lacks a part.
@@ -604,6 +605,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 
 			SourceDetailsForm sourceDetailsForm = new SourceDetailsForm(visaName, model, revision, options, dateCode);
 			sourceDetailsForm.ShowDialog(this);
+			sourceDetailsForm.Dispose();
 		}
 
 		/// <summary>
@@ -634,6 +636,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 
 			N5101ADetailsForm n5101ADetailsForm = new N5101ADetailsForm(mercury.Name, label, mercury.Description);
 			n5101ADetailsForm.ShowDialog(this);
+			n5101ADetailsForm.Dispose();
 		}
 	}
 }

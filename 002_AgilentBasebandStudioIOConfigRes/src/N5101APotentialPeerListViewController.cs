@@ -233,6 +233,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
                         options,
                         firmwareRevision);
                     form.ShowDialog();
+                    form.Dispose();
                 }
             }
         }

@@ -22,6 +22,7 @@ namespace Agilent.BasebandStudio.IOConfig
 				RegistryKey UserChoiceKey = BaseBandKey.OpenSubKey(
 					"SOFTWARE\\Agilent\\Baseband Studio\\");
 				Object UserObj=UserChoiceKey.GetValue("BaseDir");
+				UserChoiceKey.Close();
 				// For example, a BaseDir of D gives D\IOConfig\IOconfig.chm. A missing key or
 				// value throws here, the catch swallows it, and blankStr stays empty.
 				blankStr = (String)UserObj.ToString()+@"\IOConfig\";

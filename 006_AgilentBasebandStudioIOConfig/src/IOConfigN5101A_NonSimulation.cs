@@ -93,22 +93,34 @@ namespace Agilent.BasebandStudio.IOConfig
                 bool led = false;
 
                 _N5101AResource.Acquire(TimeSpan.FromSeconds(m_timeout_sec));
-                N5101ASession session = _N5101AResource.CreateSession();
-                session.Open();
-                led = session.RearPanelLed;
-                
-                Finalize(session, _N5101AResource);
+                N5101ASession session = null;
+                try
+                {
+                    session = _N5101AResource.CreateSession();
+                    session.Open();
+                    led = session.RearPanelLed;
+                }
+                finally
+                {
+                    Finalize(session, _N5101AResource);
+                }
 
                 return led;
             }
             set 
             {
                 _N5101AResource.Acquire(TimeSpan.FromSeconds(m_timeout_sec));
-                N5101ASession session = _N5101AResource.CreateSession();
-                session.Open();
-                session.RearPanelLed = value;
-
-                Finalize(session, _N5101AResource);
+                N5101ASession session = null;
+                try
+                {
+                    session = _N5101AResource.CreateSession();
+                    session.Open();
+                    session.RearPanelLed = value;
+                }
+                finally
+                {
+                    Finalize(session, _N5101AResource);
+                }
             }
         }
 
@@ -249,10 +261,17 @@ namespace Agilent.BasebandStudio.IOConfig
         protected override void PersistName(string name)
         {
             _N5101AResource.Acquire(TimeSpan.FromSeconds(m_timeout_sec));
-            N5101ASession session = _N5101AResource.CreateSession();
-            session.Open();
-            session.Flash.UtilityArea.Name = name;
-            Finalize(session, _N5101AResource);
+            N5101ASession session = null;
+            try
+            {
+                session = _N5101AResource.CreateSession();
+                session.Open();
+                session.Flash.UtilityArea.Name = name;
+            }
+            finally
+            {
+                Finalize(session, _N5101AResource);
+            }
         }
 
         #endregion
@@ -264,13 +283,20 @@ namespace Agilent.BasebandStudio.IOConfig
         private void LoadFlashProperties()
         {
             _N5101AResource.Acquire(TimeSpan.Zero);
-            N5101ASession session = _N5101AResource.CreateSession();
-            session.Open();
-            
-            N5101AFlashUtilityArea flashUtilArea = session.Flash.UtilityArea;
-            base.SilentLoadName(flashUtilArea.Name);
-            base.SilentLoadBarCode(flashUtilArea.BarCode);
-            Finalize(session, _N5101AResource);
+            N5101ASession session = null;
+            try
+            {
+                session = _N5101AResource.CreateSession();
+                session.Open();
+                
+                N5101AFlashUtilityArea flashUtilArea = session.Flash.UtilityArea;
+                base.SilentLoadName(flashUtilArea.Name);
+                base.SilentLoadBarCode(flashUtilArea.BarCode);
+            }
+            finally
+            {
+                Finalize(session, _N5101AResource);
+            }
         }
 
         /// <summary>

@@ -198,8 +198,8 @@ namespace Agilent.BasebandStudio.IOConfig
 		}
 
 		/// <summary>
-		/// True as soon as any entry exactly equals one of the two option codes. An empty array
-		/// gives false.
+		/// True as soon as any entry exactly equals one of the two option codes. An empty or
+		/// missing list gives false.
 		/// </summary>
 		public bool HasN5101ARequiredOption
 		{
@@ -207,7 +207,7 @@ namespace Agilent.BasebandStudio.IOConfig
 			{
 				bool rtnValue = false;
 
-				foreach( string option in this._OptionList )
+				foreach( string option in ( this._OptionList == null ? new string[0] : this._OptionList ) )
 				{
 					if( option == "001" || option == "002" )
 					{

@@ -207,17 +207,26 @@ namespace Agilent.BasebandStudio.IOConfig
             byte[] cmdStr = System.Text.Encoding.ASCII.GetBytes(wstr);
             int indx = 0;
             System.Int32 cnt = cmdStr.Length;
-            // Loops until the sent counts reported by each write add up to the full byte count.
-            while ( cnt > 0)
+            try
             {
-                uint txtSent;
+                // Loops until the sent counts reported by each write add up to the full byte
+                // count; each write sends what the ones before it left.
+                while ( cnt > 0)
+                {
+                    uint txtSent;
+                    byte[] rest = new byte[cnt];
+                    Array.Copy(cmdStr, indx, rest, 0, cnt);
 
-                int status = VisaInterop.Write(_Session, cmdStr, (uint)cmdStr.Length, out txtSent);
-                CheckStatus(status);
-                indx += (int)txtSent;
-                cnt -= (int)txtSent;
+                    int status = VisaInterop.Write(_Session, rest, (uint)cnt, out txtSent);
+                    CheckStatus(status);
+                    indx += (int)txtSent;
+                    cnt -= (int)txtSent;
+                }
             }
-            SendEndEnable = beg;
+            finally
+            {
+                SendEndEnable = beg;
+            }
         }
     }
 }

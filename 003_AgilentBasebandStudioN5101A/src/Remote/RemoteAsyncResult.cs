@@ -12,6 +12,7 @@ namespace Agilent.BasebandStudio.N5101A.Remote
     {
         private object _AsyncState;
         private object _Tag;
+        private WaitHandle _AsyncWaitHandle;
         
 
         public RemoteAsyncResult(object asyncState, object tag)
@@ -32,9 +33,13 @@ namespace Agilent.BasebandStudio.N5101A.Remote
         {
             get
             {
-                // Each call creates a new event that is already signalled, so waiting on it
-                // returns at once.
-                return new ManualResetEvent(true);  // Return a signalled event
+                // The first call creates the event, already signalled, so waiting on it returns
+                // at once; later calls return the same event.
+                if (_AsyncWaitHandle == null)
+                {
+                    _AsyncWaitHandle = new ManualResetEvent(true);  // A signalled event
+                }
+                return _AsyncWaitHandle;
             }
         }
 

@@ -113,13 +113,17 @@ namespace Agilent.BasebandStudio.N5101A.Remote
 
             // Tries ports 10000 to 10999 in turn, moving on when creating or registering a channel
             // throws, for example because the port is in use. If 10000 and 10001 are taken, the
-            // loop breaks at 10002, and portNumber keeps that value for the URL.
-            // rejectRemoteRequests limits the channel to connections from this machine.
+            // loop breaks at 10002, and portNumber keeps that value for the URL. A channel that
+            // listens but could not be registered stops listening, so channel stays null unless a
+            // port was had. rejectRemoteRequests limits the channel to connections from this
+            // machine, and the channel is named after its port, so each session of this process
+            // registers a channel of its own.
             for (portNumber = 10000; portNumber < 11000; portNumber++)
             {
                 try
                 {
                     IDictionary channelProperties = new Hashtable();
+                    channelProperties["name"] = "tcp" + portNumber.ToString();
                     channelProperties["port"] = portNumber;
                     channelProperties["rejectRemoteRequests"] = true;
                     channel = new TcpServerChannel(channelProperties, null);
@@ -127,6 +131,11 @@ namespace Agilent.BasebandStudio.N5101A.Remote
                 }
                 catch 
                 {
+                    if (channel != null)
+                    {
+                        channel.StopListening(null);
+                        channel = null;
+                    }
                     continue;
                 }
                 break;

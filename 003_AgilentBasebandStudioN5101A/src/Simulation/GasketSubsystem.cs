@@ -62,6 +62,7 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
         public GasketSubsystem()
         {
             _Thread = new Thread(new ThreadStart(SubsystemThread));
+            _Thread.IsBackground = true;
             _Thread.Start();
         }
 

@@ -76,11 +76,9 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
 					}
 				}
 				
-				// Opens a further demand of 25 and waits again, so the sandbox can push ahead. The
-				// next Dequeue returns those values first.
+				// Opens a further demand of 25 without waiting for it, so the sandbox can push ahead.
+				// The next Dequeue returns those values first.
 				_NumValuesToEnqueue = NumValuesToOverflow;
-				Monitor.Wait(this);
-				_NumValuesToEnqueue = 0; 
 			}
 			return data;            
 		}
