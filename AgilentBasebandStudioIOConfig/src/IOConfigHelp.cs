@@ -14,25 +14,25 @@ namespace Agilent.BasebandStudio.IOConfig
 	{
 		public static string GetHelpFile()
 		{
-			string blankStr = "";
+			string helpDir = "";
 
 			try
 			{
-				RegistryKey BaseBandKey = Registry.LocalMachine;
-				RegistryKey UserChoiceKey = BaseBandKey.OpenSubKey(
+				RegistryKey localMachineKey = Registry.LocalMachine;
+				RegistryKey basebandStudioKey = localMachineKey.OpenSubKey(
 					"SOFTWARE\\Agilent\\Baseband Studio\\");
-				Object UserObj=UserChoiceKey.GetValue("BaseDir");
-				UserChoiceKey.Close();
+				Object baseDir=basebandStudioKey.GetValue("BaseDir");
+				basebandStudioKey.Close();
 				// For example, a BaseDir of D gives D\IOConfig\IOconfig.chm. A missing key or
-				// value throws here, the catch swallows it, and blankStr stays empty.
-				blankStr = (String)UserObj.ToString()+@"\IOConfig\";
+				// value throws here, the catch swallows it, and helpDir stays empty.
+				helpDir = (String)baseDir.ToString()+@"\IOConfig\";
 
 			}
 			catch
 			{
 			}
 
-			return blankStr+"IOconfig.chm";
+			return helpDir+"IOconfig.chm";
 		}
 
 	}

@@ -67,7 +67,7 @@ namespace Agilent.BasebandStudio.IOConfig
                     // IOConfigN5101AConfig see the name already stored. If PersistName throws,
                     // m_name keeps the new value and NameChanged is not raised.
                     PersistName(m_name);
-                    OnNamedChanged(new EventArgs());
+                    OnNameChanged(new EventArgs());
                 }
             }
             
@@ -177,7 +177,7 @@ namespace Agilent.BasebandStudio.IOConfig
 
         #region Protected Event Invokers
 
-        protected void OnNamedChanged(EventArgs e)
+        protected void OnNameChanged(EventArgs e)
         {
             if (NameChanged != null)
             {

@@ -41,14 +41,14 @@ namespace Agilent.BasebandStudio.IOConfig
         {
             get
             {
-                IOConfigN5101AConfigList alignedConfigList = new IOConfigN5101AConfigList();
+                IOConfigN5101AConfigList configList = new IOConfigN5101AConfigList();
 
                 foreach (IOConfigN5101AConfig config in N5101ASourceConfigList)
                 {
-                    alignedConfigList.Add(config);
+                    configList.Add(config);
                 }
 
-                return alignedConfigList;
+                return configList;
             }
 
         }

@@ -240,7 +240,7 @@ namespace Agilent.BasebandStudio.IOConfig
             // call, and calling Clarify again raises it again.
             if (result != IOConfigClarifyResult.TimedOut)
             {
-                OnClarifed(new EventArgs());
+                OnClarified(new EventArgs());
             }
             
             return result;
@@ -255,7 +255,7 @@ namespace Agilent.BasebandStudio.IOConfig
         /// </summary>
         public event EventHandler Clarified;
 
-        protected void OnClarifed(EventArgs args)
+        protected void OnClarified(EventArgs args)
         {
             if (Clarified != null)
             {

@@ -1,7 +1,7 @@
 /*
  * Talks to a real card through the hardware library for everything the base card leaves abstract.
  * Each operation follows the same pattern: acquire the resource, create and open a session, do the
- * work, then call Finalize, which closes the session and releases the resource. Name and bar code
+ * work, then call CloseAndRelease, which closes the session and releases the resource. Name and bar code
  * are read from the card's flash once, in the constructor, and name changes are written back to
  * flash. The loopback routines load a bitstream embedded in this assembly into U2 with
  * ConfigureU2, pulse the gasket reset and set the mode register. The external fixture test then
@@ -102,7 +102,7 @@ namespace Agilent.BasebandStudio.IOConfig
                 }
                 finally
                 {
-                    Finalize(session, _N5101AResource);
+                    CloseAndRelease(session, _N5101AResource);
                 }
 
                 return led;
@@ -119,7 +119,7 @@ namespace Agilent.BasebandStudio.IOConfig
                 }
                 finally
                 {
-                    Finalize(session, _N5101AResource);
+                    CloseAndRelease(session, _N5101AResource);
                 }
             }
         }
@@ -133,7 +133,7 @@ namespace Agilent.BasebandStudio.IOConfig
             // but this is not possible on the three standard IO Config architectures.
             // The next best thing is to reconfigure U2.
             N5101ASession session = null;
-            // Finalize runs in finally, so the resource is released even when loading throws.
+            // CloseAndRelease runs in finally, so the resource is released even when loading throws.
             // Unlike the two test methods, any exception still reaches the caller.
             try
             {
@@ -154,7 +154,7 @@ namespace Agilent.BasebandStudio.IOConfig
             }
             finally
             {
-                Finalize(session, _N5101AResource);
+                CloseAndRelease(session, _N5101AResource);
             }
         }
 
@@ -194,7 +194,7 @@ namespace Agilent.BasebandStudio.IOConfig
             }
             finally
             {
-                Finalize(session, _N5101AResource);
+                CloseAndRelease(session, _N5101AResource);
             }
 
 
@@ -249,7 +249,7 @@ namespace Agilent.BasebandStudio.IOConfig
             }
             finally
             {
-                Finalize(session, _N5101AResource);
+                CloseAndRelease(session, _N5101AResource);
             }
             return passed;
         }
@@ -270,7 +270,7 @@ namespace Agilent.BasebandStudio.IOConfig
             }
             finally
             {
-                Finalize(session, _N5101AResource);
+                CloseAndRelease(session, _N5101AResource);
             }
         }
 
@@ -295,7 +295,7 @@ namespace Agilent.BasebandStudio.IOConfig
             }
             finally
             {
-                Finalize(session, _N5101AResource);
+                CloseAndRelease(session, _N5101AResource);
             }
         }
 
@@ -338,7 +338,7 @@ namespace Agilent.BasebandStudio.IOConfig
         /// A null session, as when an earlier step threw before the session was assigned, is
         /// skipped. Release is called whether or not a session was opened.
         /// </summary>
-        private void Finalize( N5101ASession session, N5101AResource resource)
+        private void CloseAndRelease( N5101ASession session, N5101AResource resource)
         {
             if (session != null)
                 session.Close();

@@ -60,7 +60,7 @@ namespace Agilent.BasebandStudio.IOConfig
 
 			// Keeps the description in step with the card's name. The handler rebuilds the whole
 			// text and raises DescriptionChanged.
-			this.m_n5101A.NameChanged += new EventHandler( this.HandleN5101A_NamedChanged );
+			this.m_n5101A.NameChanged += new EventHandler( this.HandleN5101A_NameChanged );
 		}
 
 		public IOConfigN5101A N5101A
@@ -71,7 +71,7 @@ namespace Agilent.BasebandStudio.IOConfig
 			}
 		}
 
-		public void HandleN5101A_NamedChanged ( object sender, EventArgs args )
+		public void HandleN5101A_NameChanged ( object sender, EventArgs args )
 		{
 			this.SetDescription( "Create initial configuration for N5101A named: " + this.m_n5101A.Name );
 		}
@@ -363,8 +363,8 @@ namespace Agilent.BasebandStudio.IOConfig
 		public void HandleConfigAdded ( object sender, IOConfigN5101AConfigAddedOrRemovedArgs args )
 		{
 			IOConfigN5101AConfig config = args.Config;
-			IOConfigN5101A source = config.N5101A;
-			IOConfigN5101AConfigList list = source.ConfigManager.N5101AConfigList;
+			IOConfigN5101A n5101A = config.N5101A;
+			IOConfigN5101AConfigList list = n5101A.ConfigManager.N5101AConfigList;
 
 			if ( config.LastValidationAttemptSuccessful == IOConfigTestStatus.Failed )
 			{
@@ -373,7 +373,7 @@ namespace Agilent.BasebandStudio.IOConfig
 
 			if ( list.Count == 1 )
 			{
-				this.RemoveCreateInitialConfigTask( source );
+				this.RemoveCreateInitialConfigTask( n5101A );
 			}			
 		}
 
@@ -390,12 +390,12 @@ namespace Agilent.BasebandStudio.IOConfig
 
 			this.RemoveVerifyN5101AConfigTask( config );
 
-			IOConfigN5101A source = config.N5101A;
-			IOConfigN5101AConfigList list = source.ConfigManager.N5101AConfigList;
+			IOConfigN5101A n5101A = config.N5101A;
+			IOConfigN5101AConfigList list = n5101A.ConfigManager.N5101AConfigList;
 
 			if ( list.Count == 0 )
 			{				
-				IOConfigCreateInitialN5101AConfigTask createInitialTask = new IOConfigCreateInitialN5101AConfigTask( source );
+				IOConfigCreateInitialN5101AConfigTask createInitialTask = new IOConfigCreateInitialN5101AConfigTask( n5101A );
 
 				this.CreateInitialN5101AConfigTaskList.Add( createInitialTask );
 			}
@@ -542,19 +542,19 @@ namespace Agilent.BasebandStudio.IOConfig
 		private void RemoveTroubleshootN5101AConfigTask ( IOConfigN5101AConfig config )
 		{
 			//Create list to store old taskList
-			ArrayList existingTask_List1 = new ArrayList();
+			ArrayList taskToBeRemoved_List = new ArrayList();
 
 			//Add old taskList to removal list
 			foreach( IOConfigTroubleshootN5101AConfigTask task in this.TroubleshootN5101AConfigTaskList )
 			{
 				if ( task.Config.Equals( config ) )
 				{
-					existingTask_List1.Add( task );
+					taskToBeRemoved_List.Add( task );
 				}
 			}
 
 			//Remove the old tasks
-			foreach( IOConfigTroubleshootN5101AConfigTask task in existingTask_List1 )
+			foreach( IOConfigTroubleshootN5101AConfigTask task in taskToBeRemoved_List )
 			{
 				this.TroubleshootN5101AConfigTaskList.Remove( task );
 			}
@@ -582,19 +582,19 @@ namespace Agilent.BasebandStudio.IOConfig
 		private void RemoveVerifyN5101AConfigTask ( IOConfigN5101AConfig config )
 		{
 			//Create list to store old taskList
-			ArrayList existingTask_List1 = new ArrayList();
+			ArrayList taskToBeRemoved_List = new ArrayList();
 
 			//Add old taskList to removal list
 			foreach( IOConfigVerifyN5101AConfigTask task in this.VerifyN5101AConfigTaskList )
 			{
 				if ( task.Config.Equals( config ) )
 				{
-					existingTask_List1.Add( task );
+					taskToBeRemoved_List.Add( task );
 				}
 			}
 
 			//Remove the old tasks
-			foreach( IOConfigVerifyN5101AConfigTask task in existingTask_List1 )
+			foreach( IOConfigVerifyN5101AConfigTask task in taskToBeRemoved_List )
 			{
 				this.VerifyN5101AConfigTaskList.Remove( task );
 			}

@@ -51,7 +51,7 @@ namespace Agilent.BasebandStudio.IOConfig
             ArrayList upgradeableSourceList = new ArrayList();
             // The simulation never produces incompatible devices, so this list always reaches
             // Reset empty.
-            ArrayList myIncompatibleAcmSourceList = new ArrayList(); // Explicitly empty, always
+            ArrayList incompatibleSourceList = new ArrayList(); // Explicitly empty, always
             ArrayList unclarifiedVisaDeviceList = new ArrayList();
 
             // Exactly four instruments are simulated and visited in this order, so each category
@@ -65,7 +65,7 @@ namespace Agilent.BasebandStudio.IOConfig
             Reset(
                 compatibleSourceList
                 , upgradeableSourceList
-                , myIncompatibleAcmSourceList
+                , incompatibleSourceList
                 , unclarifiedVisaDeviceList
                 );
         }

@@ -45,7 +45,7 @@ namespace Agilent.BasebandStudio.IOConfig
 		/// When built by InstrumentIO.Create, this holds a host name or dotted address, not a full
 		/// VISA name.
 		/// </summary>
-		private string _VisaResourceName = "";
+		private string _HostName = "";
 		private int _Port = 0;
 		private bool _IsConnected = false;
 
@@ -53,9 +53,9 @@ namespace Agilent.BasebandStudio.IOConfig
 		private StreamWriter _ScpiOut = null;
 		private StreamReader _ScpiIn = null;
 
-		public TcpInstrumentIOSession( string visaResourceName, int port )
+		public TcpInstrumentIOSession( string hostName, int port )
 		{
-			_VisaResourceName = visaResourceName;
+			_HostName = hostName;
 			_Port = port;
 		}
 
@@ -104,7 +104,7 @@ namespace Agilent.BasebandStudio.IOConfig
 
 			// An unreachable host returns without an exception; the caller only sees IsConnected
 			// stay false.
-			bool pingResponse = IPUtilities.Ping(_VisaResourceName);
+			bool pingResponse = IPUtilities.Ping(_HostName);
 			if( pingResponse == false )
 			{
 				return;
@@ -116,7 +116,7 @@ namespace Agilent.BasebandStudio.IOConfig
 			{
 				// IPAddress.Parse throws on host names, and the catch turns that into the
 				// name-based Connect below.
-				ipAddress = IPAddress.Parse(_VisaResourceName);
+				ipAddress = IPAddress.Parse(_HostName);
 			}
 			catch
 			{
@@ -133,7 +133,7 @@ namespace Agilent.BasebandStudio.IOConfig
 				}
 				else
 				{
-					_TcpClient.Connect(_VisaResourceName, _Port);
+					_TcpClient.Connect(_HostName, _Port);
 				}
 
 				// The reader and the writer wrap the same network stream. AutoFlush sends each
@@ -161,7 +161,7 @@ namespace Agilent.BasebandStudio.IOConfig
 			}
 			else
 			{
-				throw new InvalidOperationException("An I/O error occurred while attempting to write to TCP/IP connection " + _VisaResourceName);
+				throw new InvalidOperationException("An I/O error occurred while attempting to write to TCP/IP connection " + _HostName);
 			}
 		}
 
@@ -175,7 +175,7 @@ namespace Agilent.BasebandStudio.IOConfig
 			}
 			else
 			{
-				throw new InvalidOperationException("An I/O error occurred while attempting to read from TCP/IP connection " + _VisaResourceName);
+				throw new InvalidOperationException("An I/O error occurred while attempting to read from TCP/IP connection " + _HostName);
 			}
 		}
 

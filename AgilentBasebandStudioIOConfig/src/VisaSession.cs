@@ -72,18 +72,18 @@ namespace Agilent.BasebandStudio.IOConfig
         /// </summary>
         public static void CheckStatus(int status)
         {
-            const int SUCCESSI = 0;
-            const int SUCCESSW = unchecked((int)0x3FFF0006);
+            const int VI_SUCCESS = 0;
+            const int VI_SUCCESS_MAX_CNT = unchecked((int)0x3FFF0006);
 
             // Exactly two codes count as success, and any other status throws.
-            if (status == SUCCESSI || status == SUCCESSW)
+            if (status == VI_SUCCESS || status == VI_SUCCESS_MAX_CNT)
                 return;
             
             byte[] buf = new byte[256];
             // The description is looked up with session 0. If that lookup itself fails, a generic
             // message is thrown instead.
-            int status1 = VisaInterop.StatusDesc(0, status, buf);
-            if (status1 == 0)
+            int descriptionStatus = VisaInterop.StatusDesc(0, status, buf);
+            if (descriptionStatus == 0)
             {
                 string str = System.Text.Encoding.ASCII.GetString(buf);
                 throw new ApplicationException(str);
@@ -162,18 +162,18 @@ namespace Agilent.BasebandStudio.IOConfig
         public string Read()
         {
             int status;
-            uint txt;       
-            System.Byte[] cmdStr = new System.Byte[256];
+            uint retCount;       
+            System.Byte[] buffer = new System.Byte[256];
             MemoryStream mem = new MemoryStream();
 
             do
             {
                 // Reads 256-byte chunks into a memory stream. The loop repeats while the status
-                // equals the SUCCESSW value that CheckStatus accepts, and stops on the other
+                // equals the VI_SUCCESS_MAX_CNT value that CheckStatus accepts, and stops on the other
                 // success status.
-                status = VisaInterop.Read(_Session, cmdStr, (uint)cmdStr.Length, out txt);
+                status = VisaInterop.Read(_Session, buffer, (uint)buffer.Length, out retCount);
                 CheckStatus(status);
-                mem.Write(cmdStr, 0, (int)txt);
+                mem.Write(buffer, 0, (int)retCount);
             }
             while (status == 0x3ffF0006);
 
@@ -201,7 +201,7 @@ namespace Agilent.BasebandStudio.IOConfig
 
             // The previous send-end setting is saved and restored once the write completes, so the
             // end flag chosen here affects only this call.
-            bool beg = SendEndEnable;
+            bool previousSendEnd = SendEndEnable;
             SendEndEnable = end;
             
             byte[] cmdStr = System.Text.Encoding.ASCII.GetBytes(wstr);
@@ -213,19 +213,19 @@ namespace Agilent.BasebandStudio.IOConfig
                 // count; each write sends what the ones before it left.
                 while ( cnt > 0)
                 {
-                    uint txtSent;
+                    uint sentCount;
                     byte[] rest = new byte[cnt];
                     Array.Copy(cmdStr, indx, rest, 0, cnt);
 
-                    int status = VisaInterop.Write(_Session, rest, (uint)cnt, out txtSent);
+                    int status = VisaInterop.Write(_Session, rest, (uint)cnt, out sentCount);
                     CheckStatus(status);
-                    indx += (int)txtSent;
-                    cnt -= (int)txtSent;
+                    indx += (int)sentCount;
+                    cnt -= (int)sentCount;
                 }
             }
             finally
             {
-                SendEndEnable = beg;
+                SendEndEnable = previousSendEnd;
             }
         }
     }

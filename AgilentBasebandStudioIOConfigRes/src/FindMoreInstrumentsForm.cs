@@ -162,7 +162,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
             this.closeButton.Size = new System.Drawing.Size(88, 32);
             this.closeButton.TabIndex = 2;
             this.closeButton.Text = "&Close";
-            this.closeButton.Click += new System.EventHandler(this.cancelButton_Click);
+            this.closeButton.Click += new System.EventHandler(this.closeButton_Click);
             // 
             // FindMoreInstrumentsForm
             // 
@@ -184,7 +184,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
         }
         #endregion
 
-        private void cancelButton_Click(object sender, EventArgs e)
+        private void closeButton_Click(object sender, EventArgs e)
         {
             // Setting DialogResult on a modal form ends ShowDialog, which returns Cancel to the
             // caller.

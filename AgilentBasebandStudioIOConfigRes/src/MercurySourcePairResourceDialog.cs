@@ -78,9 +78,9 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 			InitializeComponent();
 
 			//Get context
-			int configMgmtContext = 10;
+			int visaDiscoveryTimeout_sec = 10;
 
-			IOConfigExecutive configExec = IOConfigExecutive.Create(configMgmtContext, true);
+			IOConfigExecutive configExec = IOConfigExecutive.Create(visaDiscoveryTimeout_sec, true);
 			m_context = configExec.Context;
 		}
 
@@ -561,12 +561,12 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 		/// </summary>
 		private void sourceDetailsButton_Click(object sender, System.EventArgs e)
 		{
-			string part;
+			string idnResponse;
 			string[] parts;
 			string model = "N/A";
-			string revision = "N/A";
+			string serialNumber = "N/A";
 			string options = "N/A";
-			string dateCode = "N/A";
+			string firmwareRevision = "N/A";
 			string visaName = m_selectedMercurySourcePairResource.MessengerSource.Address.VisaResourceName;
 
 			InstrumentIOSession session = null;
@@ -578,17 +578,17 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 				session.Connect();
 
 				session.WriteLine("*IDN?");
-				part = session.ReadLine();
+				idnResponse = session.ReadLine();
 
 				session.WriteLine("DIAG:INFO:OPT?");
 				options = session.ReadLine();
 
 				// The identity reply is split on commas, and fields 1, 2 and 3 are kept. For
-				// example, "A,B,C,D" gives model B, revision C and dateCode D.
-				parts  = part.Split(',');
+				// example, "A,B,C,D" gives model B, serial number C and firmware revision D.
+				parts  = idnResponse.Split(',');
 				model  = parts[1].Trim();
-				revision = parts[2].Trim();
-				dateCode = parts[3].Trim();
+				serialNumber = parts[2].Trim();
+				firmwareRevision = parts[3].Trim();
 			}
 			catch
 			{
@@ -603,26 +603,26 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 			Cursor.Current = Cursors.Default;
 
 
-			SourceDetailsForm sourceDetailsForm = new SourceDetailsForm(visaName, model, revision, options, dateCode);
+			SourceDetailsForm sourceDetailsForm = new SourceDetailsForm(visaName, model, serialNumber, options, firmwareRevision);
 			sourceDetailsForm.ShowDialog(this);
 			sourceDetailsForm.Dispose();
 		}
 
 		/// <summary>
-		/// Reads the bar code from the unit's flash utility area. If that fails, the label stays
+		/// Reads the bar code from the unit's flash utility area. If that fails, the bar code stays
 		/// "N/A" while the name and description still come from the resource.
 		/// </summary>
 		private void n5101ADetailsButton_Click(object sender, System.EventArgs e)
 		{
 			N5101AResource mercury = m_selectedMercurySourcePairResource.Mercury;
-			string label = "N/A";
+			string barCode = "N/A";
 			N5101ASession session = null;
                         
 			try
 			{
 				session = mercury.CreateSession();
 				session.Open();   
-				label = session.Flash.UtilityArea.BarCode;
+				barCode = session.Flash.UtilityArea.BarCode;
 			}
 			catch
 			{
@@ -634,7 +634,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 					session.Close();
 			}
 
-			N5101ADetailsForm n5101ADetailsForm = new N5101ADetailsForm(mercury.Name, label, mercury.Description);
+			N5101ADetailsForm n5101ADetailsForm = new N5101ADetailsForm(mercury.Name, barCode, mercury.Description);
 			n5101ADetailsForm.ShowDialog(this);
 			n5101ADetailsForm.Dispose();
 		}

@@ -26,7 +26,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
         private Button m_detailsButton = null;
 
         /// <summary>
-        /// One N5101PotentialPeerListRowItem per list view row, in row order; SelectedPotentialPeer
+        /// One N5101APotentialPeerListRowItem per list view row, in row order; SelectedPotentialPeer
         /// indexes it with the selected row index.
         /// </summary>
         private ArrayList m_n5101APotentialPeerListRowItemList = null;
@@ -67,8 +67,8 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
                 if (m_potentialPeerListViewWrapper.HasSelection)
                 {
                     int index = m_potentialPeerListViewWrapper.SelectedIndex;
-                    N5101PotentialPeerListRowItem rowItem =
-                        (N5101PotentialPeerListRowItem)
+                    N5101APotentialPeerListRowItem rowItem =
+                        (N5101APotentialPeerListRowItem)
                         m_n5101APotentialPeerListRowItemList[index];
                     value = rowItem.PotentialPeer;
                 }
@@ -291,8 +291,8 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
                 item.SubItems.Add(peer.TypeDescription);
                 items[i] = item;
 
-                N5101PotentialPeerListRowItem rowItem =
-                    new N5101PotentialPeerListRowItem(peer, item);
+                N5101APotentialPeerListRowItem rowItem =
+                    new N5101APotentialPeerListRowItem(peer, item);
                 m_n5101APotentialPeerListRowItemList.Add(rowItem);
             }
 
@@ -348,14 +348,14 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
     /// Pairs a potential peer with its list view item and rejects null for either, throwing
     /// ApplicationException.
     /// </summary>
-    public class N5101PotentialPeerListRowItem
+    public class N5101APotentialPeerListRowItem
     {
         #region Private members
         private IOConfigN5101APotentialPeer m_potentialPeer = null;
         private ListViewItem m_listViewItem = null;
         #endregion
 
-        public N5101PotentialPeerListRowItem(IOConfigN5101APotentialPeer potentialPeer, ListViewItem listViewItem)
+        public N5101APotentialPeerListRowItem(IOConfigN5101APotentialPeer potentialPeer, ListViewItem listViewItem)
         {
             if (potentialPeer == null)
                 throw new System.ApplicationException("The passed "

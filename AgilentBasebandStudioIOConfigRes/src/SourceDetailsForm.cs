@@ -45,12 +45,12 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 		/// </summary>
 		/// <param name="visaResourceName">The visa resource name</param>
 		/// <param name="modelNumber">The model number</param>
-		/// <param name="seriaNumber">The serial number</param>
+		/// <param name="serialNumber">The serial number</param>
 		/// <param name="options">The installed options</param>
 		/// <param name="firmwareRevision">The current firmware revision</param>	
 		public SourceDetailsForm(string visaResourceName,
 			string modelNumber,
-			string seriaNumber,
+			string serialNumber,
 			string options,
 			string firmwareRevision)
 		{
@@ -63,7 +63,7 @@ namespace Agilent.BasebandStudio.IOConfig.Resources
 			this.visaResourceNameTextBox.Text=visaResourceName;
 			// A null argument shows as an empty box rather than the placeholder text.
 			this.modelTextBox.Text=modelNumber;
-			this.serialNumberTextBox.Text=seriaNumber;
+			this.serialNumberTextBox.Text=serialNumber;
 			this.optionsTextBox.Text=options;
 			this.firmwareRevisionTextBox.Text=firmwareRevision;
 		}

@@ -140,7 +140,7 @@ namespace Agilent.BasebandStudio.N5101A.Remote
         {
         }
 
-        public override void CancelWaitForAppSignalFromu2(IAsyncResult asyncResult)
+        public override void CancelWaitForAppSignalFromU2(IAsyncResult asyncResult)
         {
         }
 

@@ -28,7 +28,7 @@ namespace Agilent.BasebandStudio.N5101A.Runtime
         public abstract bool AppSignal3FromU2 { get; }
         public abstract IAsyncResult BeginWaitForAppSignalFromU2(int whichAppSignal, object asyncState);
         public abstract void EndWaitForAppSignalFromU2(IAsyncResult asyncResult);
-        public abstract void CancelWaitForAppSignalFromu2(IAsyncResult asyncResult);
+        public abstract void CancelWaitForAppSignalFromU2(IAsyncResult asyncResult);
 
         public abstract bool AppSignal0ToU2 { get; set; }
         public abstract bool AppSignal1ToU2 { get; set; }

@@ -19,7 +19,7 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
         public abstract void CompleteRequest(SandboxRequest request);
 
         //
-        // MercurySimAsicThread queues requests for the Gasket
+        // MercurySimGasket queues requests for the subsystem
         //
 
         Queue _Queue = new Queue();
@@ -67,7 +67,7 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
         }
 
         //
-        // Callers of this method are the MercurySimAsic object which calls
+        // Callers of this method are the MercurySimGasket object which calls
         // from the app thread
         //
 

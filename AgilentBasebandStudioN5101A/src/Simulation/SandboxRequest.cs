@@ -10,7 +10,7 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
     //===============================================================================
     // Class representing an interface request to the Gasket. Used
     // to queue operations for the application thread to be processed
-    // by the background thread (MercurySimThread) in a synchronized manner
+    // by the background thread (GasketSubsystem) in a synchronized manner
     //===============================================================================
 
     public class SandboxRequest

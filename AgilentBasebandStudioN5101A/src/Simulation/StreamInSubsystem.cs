@@ -23,14 +23,14 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
 			return outputSignals;
 		}
 		
-		public override void CompleteRequest(SandboxRequest r)
+		public override void CompleteRequest(SandboxRequest request)
 		{
-			StreamRequest sr = (StreamRequest) r;
+			StreamRequest streamRequest = (StreamRequest) request;
 			// Bytes beyond a multiple of 8 are ignored, so a 20-byte request sends 2 values.
-			int numValues = sr.Count / 8;
+			int numValues = streamRequest.Count / 8;
 			for (int i=0; i<numValues; i++)
 			{
-				_Fifo.Enqueue(sr.RemoveValue());
+				_Fifo.Enqueue(streamRequest.RemoveValue());
 			}
 		}
 		

@@ -14,7 +14,7 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
 	{
 		
 		const int MaxQueueSize = 52;
-		const int NumValuesToOverflow = 25;
+		const int NumValuesToReadAhead = 25;
 		
 		private Queue _Queue;
 		private int _NumValuesToEnqueue;
@@ -78,7 +78,7 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
 				
 				// Opens a further demand of 25 without waiting for it, so the sandbox can push ahead.
 				// The next Dequeue returns those values first.
-				_NumValuesToEnqueue = NumValuesToOverflow;
+				_NumValuesToEnqueue = NumValuesToReadAhead;
 			}
 			return data;            
 		}

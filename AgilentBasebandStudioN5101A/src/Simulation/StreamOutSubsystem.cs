@@ -23,14 +23,14 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
 			return outputSignals;
 		}
 		
-		public override void CompleteRequest(SandboxRequest r)
+		public override void CompleteRequest(SandboxRequest request)
 		{
-			StreamRequest sr = (StreamRequest) r;
-			int numValues = sr.Count / 8;
+			StreamRequest streamRequest = (StreamRequest) request;
+			int numValues = streamRequest.Count / 8;
 			ulong[] values = _Fifo.Dequeue(numValues);
 			foreach (ulong value in values)
 			{
-				sr.AddValue(value);
+				streamRequest.AddValue(value);
 			}
 		}
 		
