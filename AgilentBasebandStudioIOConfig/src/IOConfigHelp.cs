@@ -25,7 +25,7 @@ namespace Agilent.BasebandStudio.IOConfig
 				basebandStudioKey.Close();
 				// For example, a BaseDir of D gives D\IOConfig\IOconfig.chm. A missing key or
 				// value throws here, the catch swallows it, and helpDir stays empty.
-				helpDir = (String)baseDir.ToString()+@"\IOConfig\";
+				helpDir = baseDir.ToString()+@"\IOConfig\";
 
 			}
 			catch

@@ -221,8 +221,7 @@ namespace Agilent.BasebandStudio.IOConfig
 
         private void Mount(ClarifiedVisaDeviceResource resource)
         {
-            IOConfigSourceDetails details = new IOConfigSourceDetails(resource);
-            SourceDetails = details;
+            SourceDetails = new IOConfigSourceDetails(resource);
         }
 
     }

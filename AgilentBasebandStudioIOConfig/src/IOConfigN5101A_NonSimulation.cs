@@ -139,7 +139,6 @@ namespace Agilent.BasebandStudio.IOConfig
             {
                 _N5101AResource.Acquire(TimeSpan.Zero);
                 Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
-                string[] manifResNames = assembly.GetManifestResourceNames();
 
                 string manifResName = @"Agilent.BasebandStudio.IOConfig.U2ConfigReset.bit";
 
@@ -173,7 +172,6 @@ namespace Agilent.BasebandStudio.IOConfig
 
                 _N5101AResource.Acquire(TimeSpan.Zero);
                 Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
-                string[] manifResNames = assembly.GetManifestResourceNames();
 
                 string manifResName = @"Agilent.BasebandStudio.IOConfig.U2ConfigInternalLoopbackTest.bit";
 
@@ -215,7 +213,6 @@ namespace Agilent.BasebandStudio.IOConfig
             {
                 _N5101AResource.Acquire(TimeSpan.Zero);
                 Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
-                string[] manifResNames = assembly.GetManifestResourceNames();
 
                 string manifResName = @"Agilent.BasebandStudio.IOConfig.U2ConfigExternalLoopbackTest.bit";
 

@@ -43,8 +43,6 @@ namespace Agilent.BasebandStudio.IOConfig
 						
 				rtnValue = IOConfigVisaSourceExplorer.Discover( discoverAndClarifyTimeout );
 
-				int resourceCount = rtnValue.UnclarifiedVisaDevices.Count;
-
 				ResourceList unclarifiedResourceList = new ResourceList();
 
 				// The loop below runs over this copy, so it does not depend on any change Clarify

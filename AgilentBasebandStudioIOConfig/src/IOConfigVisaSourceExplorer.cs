@@ -22,8 +22,7 @@ namespace Agilent.BasebandStudio.IOConfig
             // bytes before the first zero byte are decoded. The buffer must contain a zero,
             // because IndexOf returns -1 otherwise.
             int zero = Array.IndexOf(buffer, Convert.ToByte(0));
-            string str = System.Text.Encoding.ASCII.GetString(buffer, 0, zero);
-            return str;
+            return System.Text.Encoding.ASCII.GetString(buffer, 0, zero);
         }
 
         /// <summary>

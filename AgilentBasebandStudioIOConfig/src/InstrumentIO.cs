@@ -85,9 +85,7 @@ namespace Agilent.BasebandStudio.IOConfig
 			string[] strings = visaResourceName.Split(new char[]{':'});
 			// A double colon yields an empty field, so "TCPIP0::host::INSTR" puts "host" at index
 			// 2. The name needs at least two colons.
-			string serial = strings[2];
-
-			return serial;
+			return strings[2];
 		}
 
 

@@ -25,6 +25,9 @@ namespace Agilent.BasebandStudio.IOConfig
         /// </summary>
         private uint   _Session=0;
 
+        private const int VI_SUCCESS = 0;
+        private const int VI_SUCCESS_MAX_CNT = 0x3FFF0006;
+
         /// <summary>
         /// Session already opened
         /// </summary>
@@ -72,9 +75,6 @@ namespace Agilent.BasebandStudio.IOConfig
         /// </summary>
         public static void CheckStatus(int status)
         {
-            const int VI_SUCCESS = 0;
-            const int VI_SUCCESS_MAX_CNT = unchecked((int)0x3FFF0006);
-
             // Exactly two codes count as success, and any other status throws.
             if (status == VI_SUCCESS || status == VI_SUCCESS_MAX_CNT)
                 return;
@@ -169,18 +169,16 @@ namespace Agilent.BasebandStudio.IOConfig
             do
             {
                 // Reads 256-byte chunks into a memory stream. The loop repeats while the status
-                // equals the VI_SUCCESS_MAX_CNT value that CheckStatus accepts, and stops on the other
+                // equals VI_SUCCESS_MAX_CNT, which CheckStatus accepts, and stops on the other
                 // success status.
                 status = VisaInterop.Read(_Session, buffer, (uint)buffer.Length, out retCount);
                 CheckStatus(status);
                 mem.Write(buffer, 0, (int)retCount);
             }
-            while (status == 0x3ffF0006);
+            while (status == VI_SUCCESS_MAX_CNT);
 
             // The last byte received is left out of the returned string.
-            string str = System.Text.Encoding.ASCII.GetString(mem.GetBuffer(), 0, (int)mem.Length - 1);
-            
-            return str;
+            return System.Text.Encoding.ASCII.GetString(mem.GetBuffer(), 0, (int)mem.Length - 1);
         }
 
         /// <summary>

@@ -274,37 +274,37 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
             switch (u1Register)
             {
                 case MercuryU1Register.AppSignal0ToU2:
-                    result = _FromGasket.AppSignalOutput0 ? (byte)1 : (byte)0;
+                    result = _FromGasket.AppSignalOutput0 ? 1u : 0u;
                     break;
                 case MercuryU1Register.AppSignal1ToU2:
-                    result = _FromGasket.AppSignalOutput1 ? (byte)1 : (byte)0;
+                    result = _FromGasket.AppSignalOutput1 ? 1u : 0u;
                     break;
                 case MercuryU1Register.AppSignal2ToU2:
-                    result = _FromGasket.AppSignalOutput2 ? (byte)1 : (byte)0;
+                    result = _FromGasket.AppSignalOutput2 ? 1u : 0u;
                     break;
                 case MercuryU1Register.AppSignal3ToU2:
-                    result = _FromGasket.AppSignalOutput3 ? (byte)1 : (byte)0;
+                    result = _FromGasket.AppSignalOutput3 ? 1u : 0u;
                     break;
 
                 case MercuryU1Register.AppSignal0FromU2:
-                    result = _ToGasket.AppSignalInput0 ? (byte)1 : (byte)0;
+                    result = _ToGasket.AppSignalInput0 ? 1u : 0u;
                     break;
                 case MercuryU1Register.AppSignal1FromU2:
-                    result = _ToGasket.AppSignalInput1 ? (byte)1 : (byte)0;
+                    result = _ToGasket.AppSignalInput1 ? 1u : 0u;
                     break;
                 case MercuryU1Register.AppSignal2FromU2:
-                    result = _ToGasket.AppSignalInput2 ? (byte)1 : (byte)0;
+                    result = _ToGasket.AppSignalInput2 ? 1u : 0u;
                     break;
                 case MercuryU1Register.AppSignal3FromU2:
-                    result = _ToGasket.AppSignalInput3 ? (byte)1 : (byte)0;
+                    result = _ToGasket.AppSignalInput3 ? 1u : 0u;
                     break;
 
                 case MercuryU1Register.RearPanelLed:
-                    result = _RearPanelLed ? (byte)1 : (byte)0;
+                    result = _RearPanelLed ? 1u : 0u;
                     break;
 
                 case MercuryU1Register.BoardLed:
-                    result = _BoardLed ? (byte)1 : (byte)0;
+                    result = _BoardLed ? 1u : 0u;
                     break;
                 
                 case MercuryU1Register.TestRegister:
