@@ -1,6 +1,6 @@
 /*
  * IO Config's windows, shown under the X display that xvfb-run provides: the main window with the
- * instrument search (J13), the hardware-configuration dialog (J14) and the Help buttons (J16).
+ * instrument search, the hardware-configuration dialog and the Help buttons.
  * ModalDialogs answers the dialogs that a click opens.
  */
 using System;

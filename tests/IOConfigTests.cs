@@ -1,8 +1,8 @@
 /*
- * The configuration engine: IO Config in simulation from its settings file (J5), on the real paths
- * with a card published by the simulation example (J6), pairing and unpairing through
- * DiscoveryManager (J8), validation and the tasks that follow it (J9), and platform verification
- * with its error report (J10).
+ * The configuration engine: IO Config in simulation from its settings file, on the real paths
+ * with a card published by the simulation example, pairing and unpairing through
+ * DiscoveryManager, validation and the tasks that follow it, and platform verification
+ * with its error report.
  */
 using System;
 using System.Collections;

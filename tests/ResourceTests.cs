@@ -1,6 +1,6 @@
 /*
- * The troubleshooting report from loopback-test results (J11), and the resource trees of the
- * faders and the hard disc streamer built from registered addresses (J15), with the acquiring
+ * The troubleshooting report from loopback-test results, and the resource trees of the
+ * faders and the hard disc streamer built from registered addresses, with the acquiring
  * and addressing rules they rest on.
  */
 using System;

@@ -1,7 +1,7 @@
 /*
- * The card runtime: registering explorers (J1, J2), a simulated card published by another process
- * and found through discovery, each card at a port of its own (J3), and the simulated card's I/O
- * through its session (J4).
+ * The card runtime: registering explorers, a simulated card published by another process
+ * and found through discovery, each card at a port of its own, and the simulated card's I/O
+ * through its session.
  */
 using System;
 using System.Diagnostics;

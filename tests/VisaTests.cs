@@ -1,7 +1,7 @@
 /*
  * IO Config's real paths to the signal generators, through the VISA and ping stand-ins and the
- * stand-in SCPI instruments: discovery and identification (J7), Display Hello (J12), the source
- * side of validation (J9) and the ping before each TCP session (J17).
+ * stand-in SCPI instruments: discovery and identification, Display Hello, the source
+ * side of validation and the ping before each TCP session.
  */
 using System;
 using System.Diagnostics;

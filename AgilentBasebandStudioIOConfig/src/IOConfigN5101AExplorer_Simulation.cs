@@ -69,7 +69,7 @@ namespace Agilent.BasebandStudio.IOConfig
 
             //=================================
             // Create N5101A list, add existing
-            // configuratins to appropriate list
+            // configurations to appropriate list
             //=============================
 
             IOConfigN5101A[] returnArray;

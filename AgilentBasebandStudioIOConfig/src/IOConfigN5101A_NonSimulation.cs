@@ -313,7 +313,7 @@ namespace Agilent.BasebandStudio.IOConfig
             ulong readVal = 0;
             bool passed = false;
             // Limit inputs to 20 bits, isolator card swaps inputs,
-            // everthing looks like a loop to U2
+            // everything looks like a loop to U2
             for ( int i=0; i<numVals; i++)
             {
                 // The same mask is applied to the written value and the read value, so the bits it

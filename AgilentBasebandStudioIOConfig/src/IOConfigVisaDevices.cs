@@ -45,7 +45,7 @@ namespace Agilent.BasebandStudio.IOConfig
 		}
 		
 		/// <summary>
-		/// An ArrayList of upgradeble ESG or PSG RF sources.
+		/// An ArrayList of upgradeable ESG or PSG RF sources.
 		/// </summary>
 		public ArrayList UpgradeableSourceList
 		{

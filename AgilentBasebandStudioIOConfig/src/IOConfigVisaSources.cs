@@ -177,7 +177,7 @@ namespace Agilent.BasebandStudio.IOConfig
                 string[] optList;
                 try
                 {
-                    // Ask for the devices identi
+                    // Ask for the device's identity
                     session.WriteLine("*IDN?");
                     idnResp = session.ReadLine();
                     // The identity reply is split on commas, and its second field, trimmed, is

@@ -94,7 +94,7 @@ namespace Agilent.BasebandStudio.IOConfig
 
         /// <summary>
         /// constructor
-        /// initialise the Visa ressource string
+        /// initialise the Visa resource string
         /// </summary>
         /// <param name="visaResourceName">VISA resource name</param>
         public VisaSession(string visaResourceName)
@@ -133,7 +133,7 @@ namespace Agilent.BasebandStudio.IOConfig
 
         /// <summary>
         /// Close
-        /// closes the Visa chanel
+        /// closes the Visa channel
         /// </summary>
         public void Close()
         {

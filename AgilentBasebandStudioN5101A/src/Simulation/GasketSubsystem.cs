@@ -25,7 +25,7 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
         Queue _Queue = new Queue();
 
         //
-        // The thread that process the requests
+        // The thread that processes the requests
         //
 
         Thread _Thread;

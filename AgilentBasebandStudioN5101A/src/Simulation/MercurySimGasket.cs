@@ -82,7 +82,7 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
             }
 
             //
-            // Initiate a new register acccess, if any
+            // Initiate a new register access, if any
             //    
 
             if (!_RegisterAccessWaitingForSandbox)
@@ -141,7 +141,7 @@ namespace Agilent.BasebandStudio.N5101A.Simulation
         }
 
         //
-        // Streaming subsystem (Direciton OUT)
+        // Streaming subsystem (Direction OUT)
         //
         
         StreamOutSubsystem _StreamOutSubsystem = new StreamOutSubsystem();

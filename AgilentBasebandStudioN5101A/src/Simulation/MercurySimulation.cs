@@ -9,7 +9,7 @@ using Agilent.BasebandStudio.N5101A.Remote;
 namespace Agilent.BasebandStudio.N5101A.Simulation
 {
     //===============================================================================
-    // Base class for simulation implemenations. Any gasket-type or particular app
+    // Base class for simulation implementations. Any gasket-type or particular app
     // simulation should derive from this and implement its methods.
     //===============================================================================
 
